@@ -1,0 +1,11 @@
+public class GameModleConfig : Conditionable
+{
+
+   
+
+
+
+
+
+
+}

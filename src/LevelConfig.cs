@@ -1,0 +1,8 @@
+using GameUtility;
+
+public class LevelConfig : Conditionable
+{
+    public int Id;
+    public int TagetSroceIndex;
+    public int Diamond;
+}
