@@ -1,6 +1,5 @@
 using Spine.Unity;
 using Spine;
-using Cysharp.Threading.Tasks;
 using UnityEngine;
 
 

@@ -1,5 +1,4 @@
 using AssetBundles;
-using Cysharp.Threading.Tasks;
 using Newtonsoft.Json;
 using Spine.Unity;
 using CodeStage.AntiCheat.Detectors;
@@ -11,7 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Rendering.PostProcessing;
 using LitJson;
 public class GameController : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Linq;
 using LitJson;
-using Route;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Numerics;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GlobalConfigTable;
 using Num2048;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using DG.Tweening;
 using LitJson;
 using System.Collections;
 using System.Collections.Generic;
-using TaskNamespace;
 using UnityEngine;
 using Zuma;
 using Object = UnityEngine.Object;

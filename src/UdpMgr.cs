@@ -5,7 +5,6 @@ using UnityEngine.Networking;
 using System.Net.Sockets;
 using System.Threading;
 using System.Net;
-using Beebyte.Obfuscator;
 using ByteDance.Union;
 
 public class UdpMgr : MonoBehaviour

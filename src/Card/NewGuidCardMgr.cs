@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
-using Utils;
 using System;
 using DG.Tweening;
-using Framework.Audio;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 

@@ -1,4 +1,3 @@
-using AFramework;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Scripting;

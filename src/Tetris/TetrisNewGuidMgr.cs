@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using TikTokHoleWorker;
 using UnityEngine;
 using UnityEngine.UI;
 

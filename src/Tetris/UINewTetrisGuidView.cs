@@ -1,7 +1,6 @@
 using System.Collections;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
-using TikTokHoleWorker;
 using UnityEngine;
 
 namespace Tetris

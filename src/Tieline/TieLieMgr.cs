@@ -1,4 +1,3 @@
-using Games;
 using LitJson;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;

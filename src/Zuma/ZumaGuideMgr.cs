@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using System.Runtime.Remoting.Messaging;
 using UnityEngine;
 
 namespace Zuma {
