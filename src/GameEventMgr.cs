@@ -263,7 +263,7 @@ public class GameEventMgr : MonoBehaviour,IMsgReceiver, IMsgSender
         now2048Count++;
         Debug.LogError("老手红包");
         StartCoroutine(ShowSuperHB());
-        AudiosZumaMgr.Instance().PlaySound(SoundName._2048);
+        AudiosZumaMgr.Instance().PlaySound(Zuma.SoundName._2048);
         UIZumaHas2048Diolog.Show();
         CMsgDispatcher.DispatchMessage(this, ECustomMessageType.任务完成度加1, Quest_enum.合成1次2048, 1);
     }

@@ -101,6 +101,16 @@ public class NetMgr : SingBase<NetMgr>, IMsgReceiver
         StartCoroutine(Post(jkDic[jieKouEnum], returnMsg, callBack, failAction));
     }
 
+    public void GameToPost(JieKouEnum jieKouEnum, Action<string> callBack)
+    {
+        GameToPost(jieKouEnum, callBack, null);
+    }
+
+    public void GameToPost<K>(K k, JieKouEnum jieKouEnum)
+    {
+        GameToPost(k, jieKouEnum, null, null);
+    }
+
     public void GameToPost<K>(K k, JieKouEnum jieKouEnum, Action<string> callBack, Action<string> failAction)
     {
         //服务器要求发送一个返回的JSON

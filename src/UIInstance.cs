@@ -48,6 +48,12 @@ public abstract class UIInstance : MonoBehaviour
 
 
 
+    //关闭T类型的界面
+    protected static void Close<T>() where T : UIInstance
+    {
+        UIMgr.Close<T>();
+    }
+
     //在界面销毁时调用
     protected virtual void Destroy()
     {

@@ -178,6 +178,14 @@ public static class UIMgr
     }
 
     /// <summary>
+    /// Closes the cached Single view of type T; nothing happens when it has never been shown.
+    /// </summary>
+    public static void Close<T>() where T : UIInstance
+    {
+        OnCloseView(TryGetInstance<T>());
+    }
+
+    /// <summary>
     /// Call this when a Single view is destroyed so the next Show reloads it instead of reusing a
     /// dead reference.
     /// </summary>

@@ -38,7 +38,7 @@ public class UIflyHB_YBViem : UIInstance
     protected override void OnShow()
     {
         base.OnShow();
-        AudiosZumaMgr.Instance().PlaySound(SoundName.cunqian);
+        AudiosZumaMgr.Instance().PlaySound(Zuma.SoundName.cunqian);
         // Any value other than 1, 2 or 3 flies nothing.
         if (flyType == 3)
         {

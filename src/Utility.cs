@@ -184,7 +184,7 @@ public static class Utility
     /// <summary>
     /// 数值单位转换
     /// </summary>
-    public static string UnitConverSionThreeNum(string strNum)
+    public static string UnitConverSionThreeNum(this string strNum)
     {
 
         if (strNum.Contains("."))
@@ -333,7 +333,7 @@ public static class Utility
         return num;
     }
 
-    public static string SwitchUnit(System.Numerics.BigInteger num)
+    public static string SwitchUnit(this System.Numerics.BigInteger num)
     {
         System.Numerics.BigInteger bigInteger = num / 1024;
         System.Numerics.BigInteger unitIndex = (GetNum(bigInteger) + 10 - 3) / 10;

@@ -11,6 +11,7 @@ using Newtonsoft;
 using Spine.Unity;
 using LitJson;
 using CodeStage.AntiCheat;
+using ObscuredTypes = CodeStage.AntiCheat.ObscuredTypes;
 using Math = System.Math;
 
 namespace Card

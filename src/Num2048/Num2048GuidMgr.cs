@@ -15,15 +15,18 @@ namespace Num2048
     /// Drives the guided tutorial board. Both grids are indexed [x][y]: the first index is the
     /// column, the second is the row, and row 0 is the top. A cell value of 0 means empty. Any
     /// other value is a tile's NumIndex, where merging two equal tiles gives NumIndex + 1.
+    /// The main board, Num2048Mgr, derives from this class: it shares the swipe detection, the
+    /// merge pass, spawning, rotation and the fail check through the protected members, and
+    /// replaces the tutorial's step rules through the virtual hooks.
     /// </summary>
     public class Num2048GuidMgr : MonoBehaviour
     {
-        private GameObject NumPrefab;
+        protected GameObject NumPrefab;
         /// <summary>
         /// Tile values per cell. It must stay in step with NumAssemblyArray: a cell with a non-zero
         /// value is expected to have a tile object, and an empty cell none.
         /// </summary>
-        private int[][] NumIndexArray = new int[][]
+        protected int[][] NumIndexArray = new int[][]
         {
             new int[4],
             new int[4],
@@ -34,7 +37,7 @@ namespace Num2048
         /// <summary>
         /// Tile objects per cell, using the same [x][y] layout as NumIndexArray.
         /// </summary>
-        private Num2048[][] NumAssemblyArray = new Num2048[][]
+        protected Num2048[][] NumAssemblyArray = new Num2048[][]
         {
             new Num2048[4],
             new Num2048[4],
@@ -42,7 +45,7 @@ namespace Num2048
             new Num2048[4]
         };
 
-        private string NumArryIndexKey = "NumArryIndexKey";
+        protected string NumArryIndexKey = "NumArryIndexKey";
         /// <summary>
         /// Highest NumIndex created by a merge so far. CreateNum(TouchDir) may only spawn a
         /// NumIndex of 2 once this reaches 16.
@@ -76,8 +79,8 @@ namespace Num2048
         /// </summary>
         private int _stepId = 1;
         public TableT<Num2048GuidConfig> _num2048GuidConfigs;
-        private bool _isOpreate = false;
-        private GameObject Canvas;
+        protected bool _isOpreate = false;
+        protected GameObject Canvas;
 
         /// <summary>
         /// _instance is set first so other components can reach this object. The config table must
@@ -209,7 +212,7 @@ namespace Num2048
         /// Marks the step done as soon as one allowed swipe starts moving. IsCanMove then rejects
         /// further swipes until StartGuid clears the flag for the next step.
         /// </summary>
-        void OnCompleteStepGuid()
+        protected virtual void OnCompleteStepGuid()
         {
             _isComplted = true;
             StartCoroutine(IENextGuid());
@@ -219,7 +222,7 @@ namespace Num2048
         /// Allows a swipe only when the current step's Dir lists it and the step has not already
         /// been completed.
         /// </summary>
-        private bool IsCanMove(TouchDir touchDir)
+        protected virtual bool IsCanMove(TouchDir touchDir)
         {
             if (_isComplted)
             {
@@ -306,7 +309,7 @@ namespace Num2048
         /// afterwards.
         /// </summary>
         public Transform NumsTranform;
-        private bool isRate = false;
+        protected bool isRate = false;
         private GameObject startItem, endItem;
         private float _curtiem;
 
@@ -505,7 +508,7 @@ namespace Num2048
         /// 旋转数组
         /// </summary>
         // 将第一行变为最后一列，第二行变为倒数第二列，以此类推
-        private void Complted()
+        protected virtual void Complted()
         {
             Num2048[][] tempNumAssemblyArray = new Num2048[][]
             {
@@ -675,7 +678,7 @@ namespace Num2048
         /// "Bg". Otherwise mouseDownPosition keeps its earlier value. Every release is turned into
         /// a swipe.
         /// </summary>
-        private void CheckAndMoveNum()
+        protected void CheckAndMoveNum()
         {
             if (Input.GetMouseButtonDown(0))
             {
@@ -762,7 +765,7 @@ namespace Num2048
         /// Spawns one tile in a random empty cell. With no empty cell, it only decides whether the
         /// game can go on.
         /// </summary>
-        private void CreateNum(TouchDir touchDir)
+        protected virtual void CreateNum(TouchDir touchDir)
         {
             //选择生成位置
             Vector2 pos = RandomPos();
@@ -861,7 +864,7 @@ namespace Num2048
         /// no two horizontally or vertically adjacent tiles are equal, and it sets gameState to End
         /// in that case.
         /// </summary>
-        public bool IsFail()
+        public virtual bool IsFail()
         {
             bool bXisE = true;
             bool bYisE = true;
@@ -948,7 +951,7 @@ namespace Num2048
         }
 
         //指定位置创建 合成
-        private void CreateNum(int x, int y, int Index)
+        protected virtual void CreateNum(int x, int y, int Index)
         {
             GameObject go = Instantiate(NumPrefab);
             Num2048 num2048 = go.GetComponent<Num2048>();
@@ -1578,7 +1581,7 @@ namespace Num2048
         /// <summary>
         /// Counts the empty cells. 0 means the board is full.
         /// </summary>
-        private int EnmptyPosCount()
+        protected int EnmptyPosCount()
         {
             int kong = 0;
             for (int i = 0; i < 4; i++)

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using System.Linq;
 using System;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 
 namespace Tetris
 {

@@ -234,7 +234,7 @@ namespace Tieline
             {
                 return;
             }
-            UIDiomandView.Show(this, DiomandPos());
+            UIDiomandView.Show(this, DiomandPos(), ItemType.None);
         }
 
         /// <summary>

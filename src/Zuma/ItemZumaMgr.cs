@@ -78,6 +78,10 @@ namespace Zuma {
             item.Times +=count;
         }
 
+        public void AddItem(ItemType itemType, int count) {
+            AddItem((int)itemType, count);
+        }
+
         public Item GetItemType(ItemType itemType) {//返回item
             foreach(Item item in items) {
                 if (item.Id == (int)itemType)
@@ -94,6 +98,9 @@ namespace Zuma {
             }
             // A missing type reads as 0 uses left.
             return 0;
+        }
+        public bool TryUserItem(ItemType itemType) {
+            return TryUserItem((int)itemType);
         }
         public bool TryUserItem(int id) {//使用道具
             Item item = null;

@@ -35,6 +35,10 @@ namespace Zuma
         /// </summary>
         public static bool djlq_switch { get; set; } = true;
 
+        public static void Show()
+        {
+            Show(null);
+        }
         public static void Show(Action action)
         {
             UIMgr.Show<UIZumaMainView>(obj =>

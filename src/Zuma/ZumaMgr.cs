@@ -249,7 +249,7 @@ void CreatCircle(bool isGuid) {
 
         private void shouyeOK(string jsonData)
         {
-            N_MainData.Hb_configItem[] experienceHbData = new N_MainData.Handle().GetObj(jsonData).data.hb_config;
+            N_MainData.Hb_configItem[] experienceHbData = new N_MainData.Handle().GetObj(jsonData).data.hb_config.ToArray();
 
             foreach (var item in experienceHbData)
             {//目前仅仅是是新手红包

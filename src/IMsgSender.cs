@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a class that sends messages through CMsgDispatcher.
+/// </summary>
+public interface IMsgSender
+{
+}
