@@ -43,7 +43,7 @@ namespace GameServer
         readonly int versionCode;
         readonly Dictionary<string, Func<object>> routes;
 
-        public int Gold { get; private set; }
+        public int Gold { get; private set; } = 1200;   // the account's balance before this session
         public int Yb { get; private set; }
         bool newPlayerHbOpen = true;
         int signedDays;
