@@ -18,14 +18,14 @@ public sealed class GameFixture : IDisposable
     public readonly Host Host;
     public readonly StringWriter Output = new StringWriter();
 
-    public GameFixture(bool returningPlayer = false)
+    public GameFixture(bool buildScene = true)
     {
         Player.Reset();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
         Server = Server.Start(0, 0, log: TextWriter.Null);
         Environment.SetEnvironmentVariable("UNITY_URL_MAP", "https://api.fruitgame.example=http://127.0.0.1:" + Server.Port);
         Host = new Host(Output) { RealTime = false };
-        Scene.Build();
+        if (buildScene) Scene.Build();
     }
 
     /// <summary>Steps frames until the condition holds (answers from the server take real time).</summary>
