@@ -56,8 +56,9 @@ public class GGMgr : SingBase<GGMgr>, IMsgReceiver, IMsgSender
     /// <summary>
     /// These are the ad slots. Lookups use List.Find, so only the first entry for each GGname is
     /// ever used, and list order decides which slot the poll loop preloads first.
+    /// There is one slot per GGname, in enum order, so that SetGGcode finds each one.
     /// </summary>
-    public List<GGS> ggs { get; set; } = new List<GGS>();
+    public List<GGS> ggs { get; set; } = ((GGname[])Enum.GetValues(typeof(GGname))).Select(n => new GGS { ggName = n }).ToList();
 
     /// <summary>
     /// This only replaces the code ID of a slot that already exists. A name with no entry is logged

@@ -169,7 +169,7 @@ namespace GameServer
                 csj_ad_list = positions.Select((p, i) => new { id = i + 1, position = p, code = (900000001 + i).ToString(), high_code = "" }).ToArray(),
                 tx_ad_list = new string[0], ks_ad_list = new string[0],
                 ad_report = new { ad_log_post_type = "udp", udp_ip = "127.0.0.1", ad_log_type = new { show = 1, click = 1, down = 1, install = 1 } },
-                qhcp_config = new { page_qh_num = 3, ad_yc_sj = 1, ad_status = 0 },
+                qhcp_config = new { page_qh_num = 3, ad_yc_sj = 1, ad_status = 1 },
                 ad_fj = new { kp_fj = 0, sp_fj = 0, cp_fj = 0, hf_fj = 0, xxl_fj = 0, qpsp_fj = 0, ad_fj_ts = "" },
                 ad_fj_config = new object[0],
                 dllj_config = new { update_content = "", dl_status = 0, service_close = 0, dl_app_list = new string[0] },

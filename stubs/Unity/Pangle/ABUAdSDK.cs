@@ -3,6 +3,7 @@
 // loop counts the time) and calls its load callbacks; Show calls the show callback, then rewarded video verifies
 // its reward (true) and closes, interstitial and full-screen ads close, and the splash ad closes, each after a
 // short delay; a native (feed) ad renders and shows on request. Every callback runs on the main thread.
+// With the setting UNITY_AD_CLICK=1 the stand-in "user" also taps each ad right after it shows.
 // Not the real SDK.
 using System;
 using System.Collections.Generic;
@@ -160,10 +161,14 @@ namespace ByteDance.Union
 
     public sealed class ABUSplashAd
     {
+        static ABUAdUnit s_Loaded;
         public static void LoadSplashAd(ABUAdUnit adUnit, ABUSplashAdListener listener, int timeOut)
-            => AdRunner.Load("splash", adUnit, () => listener.OnSplashAdLoad(new ABUSplashAd()));
+            => AdRunner.Load("splash", adUnit, () => { s_Loaded = adUnit; listener.OnSplashAdLoad(new ABUSplashAd()); });
         public static void ShowSplashAd(ABUSplashAdInteractionListener listener)
-            => AdRunner.Show("splash", () => listener.OnAdShow(0), () => { listener.OnAdTimeOver(); listener.OnAdClose(); });
+        {
+            AdRunner.Shown = s_Loaded;
+            AdRunner.Show("splash", () => listener.OnAdShow(0), () => { listener.OnAdTimeOver(); listener.OnAdClose(); }, () => listener.OnAdClicked(0));
+        }
         public static ABUAdnType GetAdNetworkPlaformId() => ABUAdnType.ABUAdnPangle;
     }
 
@@ -177,7 +182,7 @@ namespace ByteDance.Union
         {
             if (s_Ready == null) { callback.OnAdShowFailed(-1, "ad not ready"); return; }
             AdRunner.Shown = s_Ready; s_Ready = null;
-            AdRunner.Show("interstitial", callback.OnAdShow, callback.OnAdDismiss);
+            AdRunner.Show("interstitial", callback.OnAdShow, callback.OnAdDismiss, callback.OnAdClicked);
         }
         public static string GetPreEcpm() => AdRunner.Ecpm;
         public static string GetAdNetworkRitId() => AdRunner.Shown?.CodeId;
@@ -194,7 +199,7 @@ namespace ByteDance.Union
         {
             if (s_Ready == null) { callback.OnAdShowFailed(-1, "ad not ready"); return; }
             AdRunner.Shown = s_Ready; s_Ready = null;
-            AdRunner.Show("reward video", callback.OnAdShow, () => { callback.OnVideoComplete(); callback.OnRewardVerify(true); callback.OnAdClose(); });
+            AdRunner.Show("reward video", callback.OnAdShow, () => { callback.OnVideoComplete(); callback.OnRewardVerify(true); callback.OnAdClose(); }, callback.OnAdVideoBarClick);
         }
         public static string GetPreEcpm() => AdRunner.Ecpm;
         public static string GetAdNetworkRitId() => AdRunner.Shown?.CodeId;
@@ -211,7 +216,7 @@ namespace ByteDance.Union
         {
             if (s_Ready == null) { callback.OnAdShowFailed(-1, "ad not ready"); return; }
             AdRunner.Shown = s_Ready; s_Ready = null;
-            AdRunner.Show("full-screen video", callback.OnAdShow, () => { callback.OnVideoComplete(); callback.OnAdClose(); });
+            AdRunner.Show("full-screen video", callback.OnAdShow, () => { callback.OnVideoComplete(); callback.OnAdClose(); }, callback.OnAdVideoBarClick);
         }
         public static string GetPreEcpm() => AdRunner.Ecpm;
         public static string GetAdNetworkRitId() => AdRunner.Shown?.CodeId;
@@ -221,13 +226,21 @@ namespace ByteDance.Union
     public sealed class ABUNativeAd
     {
         ABUNativeAdInteractionCallback listener;
+        ABUAdUnit unit;
         public static void LoadNativeAd(ABUAdUnit adUnit, ABUFeedAdListener listener)
-            => AdRunner.Load("native feed", adUnit, () => listener.OnFeedAdLoad(new AndroidJavaObject("java.util.ArrayList"), new List<ABUNativeAd> { new ABUNativeAd() }));
+            => AdRunner.Load("native feed", adUnit, () =>
+            {
+                var ad = new ABUNativeAd { unit = adUnit };
+                var list = new AndroidJavaObject("java.util.ArrayList");
+                list.Call<bool>("add", ad);
+                listener.OnFeedAdLoad(list, new List<ABUNativeAd> { ad });
+            });
         public void SetAdInteractionListener(ABUNativeAdInteractionCallback callback) => listener = callback;
         public void ShowNativeAd(int index, float x, float y)
         {
             var l = listener;
-            AdRunner.Show("native feed", () => { l?.OnRenderSuccess(900, 1200); l?.OnAdShow(index); }, null);
+            AdRunner.Shown = unit;
+            AdRunner.Show("native feed", () => { l?.OnRenderSuccess(900, 1200); l?.OnAdShow(index); }, null, () => l?.OnAdClicked(index));
         }
     }
 
@@ -253,10 +266,11 @@ namespace ByteDance.Union
             After(LoadDelay, loaded);
         }
 
-        internal static void Show(string kind, Action shown, Action closed)
+        internal static void Show(string kind, Action shown, Action closed, Action clicked)
         {
             Debug.Log($"ABU stand-in: showing {kind} ad {Shown?.CodeId} (no ad is served)");
             After(0, shown);
+            if (Environment.GetEnvironmentVariable("UNITY_AD_CLICK") == "1") After(0, clicked);
             if (closed != null) After(ShowTime, closed);
         }
 

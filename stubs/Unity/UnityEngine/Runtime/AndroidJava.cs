@@ -1,6 +1,9 @@
-// Stand-in for Unity (UnityEngine): AndroidJavaObject/AndroidJavaClass. As in the editor there is no Java side:
-// each call is logged and answers the default value. Not the real engine.
+// Stand-in for Unity (UnityEngine): AndroidJavaObject/AndroidJavaClass. In the editor there is no Java side: each
+// call is logged and answers the default value. With UNITY_PLATFORM=Android the few calls the game waits on are
+// answered as the phone's activity would (UnitySendMessage to the "AndroidCallBack" object, with values from the
+// UNITY_ANDROID_* settings); the rest are logged. Not the real engine.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -8,25 +11,54 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         internal readonly string m_ClassName;
+        List<object> m_Items;
         internal AndroidJavaObject(string className, bool isClass) { m_ClassName = className; }
-        public AndroidJavaObject(string className, params object[] args) : this(className, false) { Bridge<object>(className, "<init>", args); }
+        public AndroidJavaObject(string className, params object[] args) : this(className, false) { Bridge<object>(this, "<init>", args); }
 
-        // The single dispatch point for every call into the (absent) Java side.
-        static T Bridge<T>(string className, string member, object[] args)
+        static string Setting(string name, string fallback) { string v = Environment.GetEnvironmentVariable(name); return string.IsNullOrEmpty(v) ? fallback : v; }
+
+        // The activity's UnitySendMessage: the named method on the named scene object.
+        static void SendToUnity(string method, string value) => GameObject.Find("AndroidCallBack")?.SendMessage(method, value);
+
+        // The single dispatch point for every call into the Java side.
+        static T Bridge<T>(AndroidJavaObject self, string member, object[] args)
         {
             string a = args == null ? "" : string.Join(", ", args.Select(x => x == null ? "null" : x is AndroidJavaObject j ? j.m_ClassName : x.ToString()));
-            Debug.Log($"AndroidJava: {className}.{member}({a}) - no Java side, returns default");
+            bool phone = Application.platform == RuntimePlatform.Android;
+            Debug.Log($"AndroidJava: {self.m_ClassName}.{member}({a})" + (phone ? "" : " - no Java side, returns default"));
+            if (!phone) return default;
+            switch (self.m_ClassName + "." + member)
+            {
+                case "com.unity3d.player.UnityPlayerActivity.GetUnityCall":
+                    SendToUnity("QuDaoCallBack", Setting("UNITY_ANDROID_CHANNEL", "1"));
+                    SendToUnity("IemiCallBack", Setting("UNITY_ANDROID_IMEI", "860000000000001"));
+                    SendToUnity("OAIDCallBack", Setting("UNITY_ANDROID_OAID", "0000-stand-in-oaid"));
+                    SendToUnity("PinPaiCallBack", Setting("UNITY_ANDROID_BRAND", "StandIn"));
+                    SendToUnity("SoftIdCallBack", Setting("UNITY_ANDROID_SOFT_ID", "1"));
+                    break;
+                case "com.unity3d.player.UnityPlayerActivity.testWxLogin":
+                    SendToUnity("WxCallBack", Setting("UNITY_ANDROID_WX", "stand-in-openid|stand-in-unionid|微信玩家|"));
+                    break;
+                case "com.unity3d.player.UnityPlayer.get currentActivity":
+                case "com.unity3d.player.UnityPlayerActivity.get mActivity":
+                    return (T)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity", false);
+                case "java.util.ArrayList.add":
+                    (self.m_Items ??= new List<object>()).Add(args[0]);
+                    return (T)(object)true;
+                case "java.util.ArrayList.size":
+                    return (T)(object)(self.m_Items?.Count ?? 0);
+            }
             return default;
         }
 
-        public void Call(string methodName, params object[] args) => Bridge<object>(m_ClassName, methodName, args);
-        public T Call<T>(string methodName, params object[] args) => Bridge<T>(m_ClassName, methodName, args);
-        public void CallStatic(string methodName, params object[] args) => Bridge<object>(m_ClassName, methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => Bridge<T>(m_ClassName, methodName, args);
-        public T Get<T>(string fieldName) => Bridge<T>(m_ClassName, "get " + fieldName, null);
-        public T GetStatic<T>(string fieldName) => Bridge<T>(m_ClassName, "get " + fieldName, null);
-        public void Set<T>(string fieldName, T val) => Bridge<object>(m_ClassName, "set " + fieldName, new object[] { val });
-        public void SetStatic<T>(string fieldName, T val) => Bridge<object>(m_ClassName, "set " + fieldName, new object[] { val });
+        public void Call(string methodName, params object[] args) => Bridge<object>(this, methodName, args);
+        public T Call<T>(string methodName, params object[] args) => Bridge<T>(this, methodName, args);
+        public void CallStatic(string methodName, params object[] args) => Bridge<object>(this, methodName, args);
+        public T CallStatic<T>(string methodName, params object[] args) => Bridge<T>(this, methodName, args);
+        public T Get<T>(string fieldName) => Bridge<T>(this, "get " + fieldName, null);
+        public T GetStatic<T>(string fieldName) => Bridge<T>(this, "get " + fieldName, null);
+        public void Set<T>(string fieldName, T val) => Bridge<object>(this, "set " + fieldName, new object[] { val });
+        public void SetStatic<T>(string fieldName, T val) => Bridge<object>(this, "set " + fieldName, new object[] { val });
         public void Dispose() { }
     }
 

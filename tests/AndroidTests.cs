@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The phone's path (UNITY_PLATFORM=Android): the Java side answers through AndroidCallBack, WeChat
+/// sign-in through WxCallBack, and ads come from the ad SDK stand-in through GGMgr.
+/// </summary>
+public sealed class AndroidTests : IDisposable
+{
+    readonly string platform = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
+
+    public AndroidTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+    }
+
+    public void Dispose() => Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+
+    [Fact]
+    public void NewPlayerLogsInWithWeChatAfterTheAgreementTipAndReachesTheZumaHome()
+    {
+        using var game = new GameFixture();
+        game.Until(() => GameFixture.Shown("UIYsxyView(Clone)"));
+        game.Do("click okBtn");
+        game.Until(() => GameFixture.Shown("UILoadingView(Clone)") && StatesGame.agent_id == "1");
+
+        game.Do("click wxLoginBtn");
+        Assert.Equal("请同意协议", GameFixture.Find<UITipDiologBind>().myText.text);
+
+        GameFixture.Find<Toggle>().isOn = true;
+        game.Do("click wxLoginBtn");
+        game.Until(() => GameFixture.Find<Zuma.UIZumaMainView>() != null && !GameFixture.Shown("UILoadingView(Clone)"));
+        Assert.Equal("stand-in-openid", StatesGame.openid);
+        Assert.True(GGMgr.kaipinLoad);
+    }
+
+    [Fact]
+    public void RewardedVideoShowRequestGrantsItsRewardThroughGGMgrAndTheAdSdk()
+    {
+        using var game = new GameFixture().ToHome();
+        var slot = SingBase<GGMgr>.Instance.ggs.Find(x => x.ggName == GGname.激励视频);
+        game.Until(() => slot.LoadSuccess);
+
+        bool rewarded = false;
+        CMsgDispatcher.DispatchMessage(null, ECustomMessageType.显示广告, GGname.激励视频, (Action)(() => rewarded = true));
+        Assert.True(GGMgr.IsOnReward1second);
+        Assert.False(rewarded);
+        game.Until(() => rewarded);
+        Assert.Equal("900000003", slot.adID);
+        game.Until(() => !GGMgr.IsOnReward1second);
+    }
+}
