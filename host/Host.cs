@@ -79,7 +79,7 @@ public class Host
 
     private void Click(string name)
     {
-        var button = Objects().Where(t => t.gameObject.activeInHierarchy)
+        var button = Objects().Where(Shown)
             .Select(t => t.GetComponent<Button>())
             .LastOrDefault(b => b != null && (b.name == name || Path(b.transform).EndsWith("/" + name)));
         if (button == null)
@@ -117,6 +117,18 @@ public class Host
         }
     }
 
+    /// <summary>Active, and under no CanvasGroup faded out (UIMgr hides a closed view that way).</summary>
+    private static bool Shown(Transform t)
+    {
+        if (!t.gameObject.activeInHierarchy) return false;
+        for (var p = t; p != null; p = p.parent)
+        {
+            var group = p.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0) return false;
+        }
+        return true;
+    }
+
     private static string Centre(RectTransform rect)
     {
         var corners = new Vector3[4];
@@ -133,7 +145,7 @@ public class Host
         var lines = new System.Text.StringBuilder();
         foreach (var t in Objects())
         {
-            if (!t.gameObject.activeInHierarchy) continue;
+            if (!Shown(t)) continue;
             var parts = new List<string>();
             var button = t.GetComponent<Button>();
             if (button != null && button.enabled) parts.Add(button.interactable ? "[button]" : "[button, not interactable]");

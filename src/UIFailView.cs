@@ -75,24 +75,24 @@ public class UIFailView : UIInstance
         {
             // The card, tetris and hexagon modes pass scores through UnitConverSionThreeNum. The
             // 2048, tieline and zuma modes show the raw strings.
-            _bind.CurSroce.text =Utility.UnitConverSionThreeNum(_historySorce); ;
-            _bind.History.text = Utility.UnitConverSionThreeNum(_sorce); 
+            _bind.CurSroce.text =Utility.UnitConverSionThreeNum(_sorce); ;
+            _bind.History.text = Utility.UnitConverSionThreeNum(_historySorce); 
         }
         else if (gameType == GameType.tieline || gameType == GameType.Game2048)
         {
-            _bind.CurSroce.text = _historySorce;
-            _bind.History.text = _sorce ;
+            _bind.CurSroce.text = _sorce;
+            _bind.History.text = _historySorce ;
         }
         else if (gameType == GameType.zuma) {
-            _bind.CurSroce.text =_historySorce;
-            _bind.History.text = _sorce;
+            _bind.CurSroce.text =_sorce;
+            _bind.History.text = _historySorce;
         }
         else if (gameType == GameType.tetris) {
-            _bind.CurSroce.text = Utility.UnitConverSionThreeNum(_historySorce);
-            _bind.History.text = Utility.UnitConverSionThreeNum(_sorce);
+            _bind.CurSroce.text = Utility.UnitConverSionThreeNum(_sorce);
+            _bind.History.text = Utility.UnitConverSionThreeNum(_historySorce);
         }else if (gameType == GameType.hexagon) {
-            _bind.CurSroce.text = Utility.UnitConverSionThreeNum(_historySorce);
-            _bind.History.text = Utility.UnitConverSionThreeNum(_sorce);
+            _bind.CurSroce.text = Utility.UnitConverSionThreeNum(_sorce);
+            _bind.History.text = Utility.UnitConverSionThreeNum(_historySorce);
         }
         SetItemImage();
     }

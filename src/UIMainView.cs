@@ -42,6 +42,8 @@ public class UIMainView : UIInstance
 		Instance = this;
 		_bind = GetComponent<UIMainViewBind>();
     _bind.SetBtn.onClick.AddListener(OnSetBtn);
+		_bind.StartBtn.onClick.AddListener(OnStartBtn);
+		_bind.MoreBtn.onClick.AddListener(OnMoreBtn);
 		Loadgame();
     }
 

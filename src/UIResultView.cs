@@ -111,9 +111,8 @@ public class UIResultView : UIInstance
 		        _bind.TagetIcon.SetNativeSize();
 		        _bind.TagetIcon.color = new Color(1f,1f,1f,1);
 			        
-			    // Values above 4096 are shortened with SwitchUnit; Game2048 and tieline pass the
-			    // raw score here, while zuma and tetris pass n.
-			    _bind.TagetNum.text = n > 4096 ? Utility.SwitchUnit(_sorce) : n.ToString();
+			    // Values above 4096 are shortened with SwitchUnit, from the value n.
+			    _bind.TagetNum.text = n > 4096 ? Utility.SwitchUnit(n) : n.ToString();
 		        _bind.DiomondCount.text = GameController.Instance.GameTypeMgr.GetRewardDimandCount(_sorce).ToString();
                 _bind.TagetIcon.transform.localScale = Vector3.one;
                 _bind.TagetNum.transform.localScale = Vector3.one;

@@ -90,8 +90,7 @@ public class UIStopView : UIInstance, IMsgSender
     }
 
     /// <summary>
-    /// Each toggle icon follows the stored setting; the three toggles share the same on and off
-    /// sprites.
+    /// Each toggle icon follows the stored setting, with its own on and off sprites.
     /// </summary>
     private void Init()
     {
@@ -105,19 +104,19 @@ public class UIStopView : UIInstance, IMsgSender
         }
         if (_setMgr.IsSound())
         {
-            UIUtility.SetSprite(_bind.SoundImage, EImagePath.icon, "Btn_Music");
+            UIUtility.SetSprite(_bind.SoundImage, EImagePath.icon, "Btn_Voice");
         }
         else
         {
-            UIUtility.SetSprite(_bind.SoundImage, EImagePath.icon, "Btn_musicOff");
+            UIUtility.SetSprite(_bind.SoundImage, EImagePath.icon, "Btn_voiceOff");
         }
         if (_setMgr.Shock())
         {
-            UIUtility.SetSprite(_bind.ShakeImage, EImagePath.icon, "Btn_Music");
+            UIUtility.SetSprite(_bind.ShakeImage, EImagePath.icon, "Btn_Shock");
         }
         else
         {
-            UIUtility.SetSprite(_bind.ShakeImage, EImagePath.icon, "Btn_musicOff");
+            UIUtility.SetSprite(_bind.ShakeImage, EImagePath.icon, "Btn_shockOff");
         }
     }
 
@@ -139,11 +138,11 @@ public class UIStopView : UIInstance, IMsgSender
         _setMgr.SetSoundSate();
         if (_setMgr.IsSound())
         {
-            UIUtility.SetSprite(_bind.SoundImage, EImagePath.icon, "Btn_Music");
+            UIUtility.SetSprite(_bind.SoundImage, EImagePath.icon, "Btn_Voice");
         }
         else
         {
-            UIUtility.SetSprite(_bind.SoundImage, EImagePath.icon, "Btn_musicOff");
+            UIUtility.SetSprite(_bind.SoundImage, EImagePath.icon, "Btn_voiceOff");
         }
     }
 
@@ -154,11 +153,11 @@ public class UIStopView : UIInstance, IMsgSender
         _setMgr.SetShock(!_setMgr.Shock());
         if (_setMgr.Shock())
         {
-            UIUtility.SetSprite(_bind.ShakeImage, EImagePath.icon, "Btn_Music");
+            UIUtility.SetSprite(_bind.ShakeImage, EImagePath.icon, "Btn_Shock");
         }
         else
         {
-            UIUtility.SetSprite(_bind.ShakeImage, EImagePath.icon, "Btn_musicOff");
+            UIUtility.SetSprite(_bind.ShakeImage, EImagePath.icon, "Btn_shockOff");
         }
     }
 
