@@ -60,47 +60,13 @@ public class u<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15,
 }
 
 /// <summary>
-/// Device/WeChat login (NetMgr.Init).
+/// Device/WeChat login (NetMgr.Init): the same body as the editor's device login.
 /// </summary>
-public class w<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, T16, T17>
+public class w<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, T16, T17> : u<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, T16, T17>
 {
-    public T1 login_type;
-    public T2 imei;
-    public T3 android_id;
-    public T4 device_id;
-    public T5 device_type;
-    public T6 phone_brand;
-    public T7 phone_model;
-    public T8 agent_id;
-    public T9 soft_id;
-    public T10 soft_name;
-    public T11 app_id;
-    public T12 version_num;
-    public T13 version_code;
-    public T14 openid;
-    public T15 unionid;
-    public T16 nickname;
-    public T17 face;
-
     public w(T1 login_type, T2 imei, T3 android_id, T4 device_id, T5 device_type, T6 phone_brand, T7 phone_model, T8 agent_id, T9 soft_id, T10 soft_name, T11 app_id, T12 version_num, T13 version_code, T14 openid, T15 unionid, T16 nickname, T17 face)
+        : base(login_type, imei, android_id, device_id, device_type, phone_brand, phone_model, agent_id, soft_id, soft_name, app_id, version_num, version_code, openid, unionid, nickname, face)
     {
-        this.login_type = login_type;
-        this.imei = imei;
-        this.android_id = android_id;
-        this.device_id = device_id;
-        this.device_type = device_type;
-        this.phone_brand = phone_brand;
-        this.phone_model = phone_model;
-        this.agent_id = agent_id;
-        this.soft_id = soft_id;
-        this.soft_name = soft_name;
-        this.app_id = app_id;
-        this.version_num = version_num;
-        this.version_code = version_code;
-        this.openid = openid;
-        this.unionid = unionid;
-        this.nickname = nickname;
-        this.face = face;
     }
 }
 
