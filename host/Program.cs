@@ -26,5 +26,9 @@ public static class Program
             if (lines.IsCompleted) break;
             if (lines.TryTake(out var line) && !host.Run(line)) break;
         }
+        // Leaving the game, as a phone does when the player switches away: focus lost, then paused.
+        UnityEngine.Player.SendApplicationFocus(false);
+        UnityEngine.Player.SendApplicationPause(true);
+        host.Step();
     }
 }

@@ -134,15 +134,13 @@ public class TieLieController
     /// </summary>
     public void UpdateTagetnum(int index)
     {
+        // As in the other modes, the reward check runs only when the target moves.
         if (index >= _tieLieTagetNum)
         {
             _tieLieTagetNum = (index + 1);
             ObscuredPrefs.SetInt(TieLieTagetNumkey, _tieLieTagetNum);
             Tieline.UITielineMainView.Instance.UpdateTagetNum();
-        }
 
-        // Unlike the other modes, the reward check runs on every call, not only when the target
-        // moves.
         if (GetDiomand(index) > 0)
         {
             UIResultView.Show(Tieline.UITielineMainView.Instance, UnLocknewGame, index);
@@ -156,6 +154,7 @@ public class TieLieController
             {
                 UINewModelView.Show(Tieline.UITielineMainView.Instance);
             }
+        }
         }
     }
 

@@ -719,8 +719,12 @@ namespace Tieline
             Line.GetComponent<RectTransform>().sizeDelta = new Vector2(0, Line.GetComponent<RectTransform>().sizeDelta.y);
             _curTienum = null;
             // The current board is saved before it is wiped, so the saved state matches what was
-            // on screen.
-            Save();
+            // on screen. Home from the fail view closes the main view first (ClearOnlyNum), so a
+            // board already cleared to zeros is not saved over the last saved one.
+            if (NumIndexArray.Any(column => column.Any(index => index > 0)))
+            {
+                Save();
+            }
             for (int i = 0; i < 5; i++)
             {
                 for (int j = 0; j < 5; j++)
