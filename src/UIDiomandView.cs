@@ -152,6 +152,8 @@ public class UIDiomandView : UIInstance,IMsgSender
                 return 10;
             case ItemType.hexagonBoomb:
                 return 20;
+            case ItemType.UniversalTetrisItem:
+                return 20;
             default: return 0;
         }
     }

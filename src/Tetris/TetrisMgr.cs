@@ -202,6 +202,7 @@ namespace Tetris
                     if (NumAssemblyArray[i][j] != null)
                     {
                         NumAssemblyArray[i][j].HideGuidAni();
+                        NumIndexArray[i][j] = 0;
                     }
                 }
             }
@@ -363,9 +364,9 @@ namespace Tetris
 
         /// <summary>
         /// Makes every placed tile clickable so the player can choose one to hammer.
-        /// EndUseHammerItem turns this off again.
+        /// EndUseHammerItem turns this off again, and so does closing the item view (false).
         /// </summary>
-        public void UseHammerItem()
+        public void UseHammerItem(bool clickable = true)
         {
             for (int i = 0; i < 8; i++)
             {
@@ -373,8 +374,8 @@ namespace Tetris
                 {
                     if (NumAssemblyArray[j][i] != null)
                     {
-                        NumAssemblyArray[j][i].GetComponent<Button>().interactable = true;
-                        NumAssemblyArray[j][i].GetComponent<Image>().raycastTarget = true;
+                        NumAssemblyArray[j][i].GetComponent<Button>().interactable = clickable;
+                        NumAssemblyArray[j][i].GetComponent<Image>().raycastTarget = clickable;
                     }
                 }
             }

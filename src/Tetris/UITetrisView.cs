@@ -386,6 +386,7 @@ namespace Tetris
                 // Closing clears the current item and ends item mode; the purchase path below only
                 // hides the mask.
                 CloseItemMask();
+                TetrisMgr.Instance.UseHammerItem(false);
                 GameController.Instance.TetrisController.ItemTetrisMgr.SetCurItem(null);
                 GameController.Instance.TetrisController.ItemTetrisMgr.CloseUseItem();
             },GameType.tetris);
@@ -424,7 +425,7 @@ namespace Tetris
             GameController.Instance.TetrisController.ItemTetrisMgr.StartUseItem();
             TetrisMgr.Instance.UseHammerItem();
             ShowItemMask();
-            UIUseItemView.Show(ItemType.HammerItem, () => { CloseItemMask(); },GameType.tetris);
+            UIUseItemView.Show(ItemType.HammerItem, () => { CloseItemMask(); TetrisMgr.Instance.UseHammerItem(false); },GameType.tetris);
         }
     }
     /// <summary>
@@ -465,6 +466,7 @@ namespace Tetris
                     UIUseItemView.Show(itemType, () =>
                     {
                         CloseItemMask();
+                        TetrisMgr.Instance.UseHammerItem(false);
                         GameController.Instance.TetrisController.ItemTetrisMgr.SetCurItem(null);
                         GameController.Instance.TetrisController.ItemTetrisMgr.CloseUseItem();
                     },GameType.tetris);
