@@ -232,7 +232,7 @@ public class UIGetMoneyDiolog : UIInstance, IMsgSender, IMsgReceiver
             string yuse = have >= need ? "<color=#29FA2E>" : "<color=red>";
 
 
-            _bind.getRuleText.text = $"拥有{param[2]}{(TXtype == 1 ? "红包卷": "元宝")}({yuse}{have}{"</color>"}/{need})";
+            _bind.getRuleText.text = $"需要{param[2]}{(TXtype == 1 ? "红包卷": "元宝")}({yuse}{have}{"</color>"}/{need})";
 
             
         }

@@ -113,9 +113,9 @@ public class UIQianDaoViem : UIInstance, IMsgSender
                     break;
                 }
             }
-            // TimeSpan.Minutes is only the minutes component of the span, in the range 0 to 59.
+            // The whole span in minutes (TimeSpan.Minutes is only the 0-59 component).
             TimeSpan ts = DateTime.Now - dateTime;
-            if (ts.Minutes >= nextTime)
+            if (ts.TotalMinutes >= nextTime)
             {
                 _bind.nowTime.text = "可领取";
                 onLineIsOK = true;

@@ -149,13 +149,12 @@ public class UItousu : UIInstance
     }
 
     /// <summary>
-    /// Expects a JSON error body with a msg field; the form closes on failure as well as on
-    /// success.
+    /// NetMgr hands the failure as plain text (the server's msg or a network error); the form
+    /// closes on failure as well as on success.
     /// </summary>
     private void FailCall(string obj)
     {
-        TELRAVIK ccref = JsonMapper.ToObject<TELRAVIK>(obj);
-        SingBase<TipsMgr>.Instance.ShowTip(ccref.msg);
+        SingBase<TipsMgr>.Instance.ShowTip(obj);
         OnClose();
     }
     private void OKCall(string obj)

@@ -139,8 +139,9 @@ public class UIZhuanPanView : UIInstance, IMsgSender, IMsgReceiver
         Debug.LogError($"gift {index}");
         CMsgDispatcher.DispatchMessage(this, ECustomMessageType.任务完成度加1,Quest_enum.幸运转盘抽奖3次,1);
         // Four full turns plus 60° per slot. For example, index 2 ends at -1560°, i.e. -120°. The
-        // rotation is reset first so every spin starts from the same angle.
-        PanRotion = _bind.PanZi.rectTransform.DORotate(new Vector3(0, 0, -1440 - 60 * index), 3, RotateMode.Fast)
+        // rotation is reset first so every spin starts from the same angle; FastBeyond360 keeps the
+        // full turns.
+        PanRotion = _bind.PanZi.rectTransform.DORotate(new Vector3(0, 0, -1440 - 60 * index), 3, RotateMode.FastBeyond360)
          .OnComplete(() =>
          {
              StartCoroutine(GiveReward(jsonD));
