@@ -30,6 +30,7 @@ public class UISuperHBDiolog : UIInstance,IMsgSender
         ToDestroy();
         // Only the claim button hides the entry; closing leaves it available.
         Zuma.UIZumaMainView.Instance._bind.supperHB.gameObject.SetActive(false);
+        CMsgDispatcher.DispatchMessage(this, ECustomMessageType.点开红包, HB_enum._2048红包);
     }
 
     protected override void OnShow()
