@@ -127,8 +127,8 @@ public class LeveCustomConfig: Conditionable
         /// <returns></returns>
         private int GetCardDiomand(int index)
         {
-             // Unlike the loops above, this relies on GetSection for the range lookup.
-             return _levelCardConfigs.GetSection(index).Diamond;
+             // The last row at or below index, so a count past the table keeps the last row's diamonds.
+             return _levelCardConfigs.GetSectionEqualOrLess(index).Diamond;
         }
         
         /// <summary>

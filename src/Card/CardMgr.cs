@@ -842,6 +842,7 @@ namespace Card
             _curCard.transform.SetParent(Down);
             Vector3 vector3 = new Vector3(50, -496, 0);
             _curCard.Move(vector3, null);
+            _curCard.Iscontrol = false;
         }
         /// <summary>
         /// Destroys the current card and deals a new waiting card, which moves the old waiting card

@@ -35,14 +35,15 @@ namespace DG.Tweening
             elapsed += dt;
             if (elapsed < delay) return;
             float pos = elapsed - delay >= duration - 1e-4f ? duration : elapsed - delay; // tolerate float drift in summed frame times
-            if (!Goto(pos)) { Kill(); return; }
+            if (!Goto(pos)) { DoKill(); return; }
             if (killed || pos < duration) return;
             completed = true;
             Fire(onComplete);
-            Kill();
+            DoKill();
         }
 
-        public void Kill(bool complete = false)
+        // Kill is an extension (TweenExtensions) as in DOTween, so killing a null tween does nothing.
+        internal void DoKill(bool complete = false)
         {
             if (killed) return;
             if (complete && !completed && Goto(duration)) { completed = true; Fire(onComplete); }
@@ -172,6 +173,7 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         public static T Play<T>(this T t) where T : Tween { if (t != null) t.playing = true; return t; }
+        public static void Kill(this Tween t, bool complete = false) { if (t != null) t.DoKill(complete); }
     }
 
     public static class DOTween
