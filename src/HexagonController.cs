@@ -277,7 +277,7 @@ public class HexagonController
 
     public void CompletedNewGuid()
     {
-        ObscuredPrefs.SetBool("纸牌新手引导", true);
+        ObscuredPrefs.SetBool("六边形新手引导", true);
         _isHexagoNewGuid = true;
     }
 

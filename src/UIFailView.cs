@@ -261,8 +261,7 @@ public class UIFailView : UIInstance
                 OnClose();
             }
         } else if (gameType == GameType.hexagon) {
-            // Hexagon sends its bomb request to TetrisController, not HexagonController.
-            if (GameController.Instance.TetrisController.TryUseItem(ItemType.BoombItem)) {
+            if (GameController.Instance.HexagonController.TryUseItem(ItemType.hexagonBoomb)) {
                 OnClose();
             }
         }

@@ -20,6 +20,8 @@ namespace hexagon
             _step = 1;
             // _stepStr is the PlayerPrefs key for the saved step.
             _stepStr = "stepStr";
+            // PlayerPrefs key of the tutorial-done flag.
+            StrIsCompletedGuid = "hexagonIsCompletedGuid";
             _guideTable = TableDatabase.Load<HexagonGuidConfig>("HexagonGuidConfig");
             //读取本地存储
             if (PlayerPrefs.HasKey(StrIsCompletedGuid))

@@ -220,6 +220,7 @@ namespace hexagon
         {
             if (HexagonMgr.Instance.IsFail()) return;
             if (HexagonMgr.Instance.IsCanUseItem()) return;;
+            if (HexagonMgr.Instance.IsCanClickBtn() == false) return;
             if (GameController.Instance.HexagonController.ItemHexagonMgr.TryUserItem((int)ItemType.hexagonBoomb)) return;
 
             if (GameController.Instance.UserDateMgr.IsEnoughDiomand(20, RewardTpye.Diomand))
@@ -255,6 +256,7 @@ namespace hexagon
         {
             if (HexagonMgr.Instance.IsFail()) return;
             if (HexagonMgr.Instance.IsCanUseItem()) return;;
+            if (HexagonMgr.Instance.IsCanClickBtn() == false) return;
             if (GameController.Instance.HexagonController.ItemHexagonMgr.TryUserItem((int)ItemType.ReshItem)) return;
 
             if (GameController.Instance.UserDateMgr.IsEnoughDiomand(10, RewardTpye.Diomand))

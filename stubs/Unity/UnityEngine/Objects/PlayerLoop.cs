@@ -406,8 +406,26 @@ namespace UnityEngine
         // ---- the frame ----
         static bool Ready(Behaviour mb) => !mb.m_Destroyed && mb.m_Enabled && mb.m_GameObject.IsLive;
 
+        // As Unity's UnitySynchronizationContext: an await on the main thread resumes there, in a later frame's Update.
+        sealed class MainThreadContext : System.Threading.SynchronizationContext
+        {
+            internal readonly Queue<(System.Threading.SendOrPostCallback, object)> Posted = new Queue<(System.Threading.SendOrPostCallback, object)>();
+            public override void Post(System.Threading.SendOrPostCallback d, object state) { lock (Posted) Posted.Enqueue((d, state)); }
+            internal void Run()
+            {
+                for (int n = Posted.Count; n > 0; n--)
+                {
+                    (System.Threading.SendOrPostCallback d, object state) item;
+                    lock (Posted) { if (Posted.Count == 0) return; item = Posted.Dequeue(); }
+                    try { item.Item1(item.Item2); } catch (Exception e) { Debug.LogException(e); }
+                }
+            }
+        }
+        static readonly MainThreadContext s_Context = new MainThreadContext();
+
         internal static void Step(float seconds)
         {
+            if (System.Threading.SynchronizationContext.Current != s_Context) System.Threading.SynchronizationContext.SetSynchronizationContext(s_Context);
             Time.Advance(seconds);
             Input.NextFrame();
             for (int i = 0; i < s_Behaviours.Count; i++)
@@ -419,6 +437,7 @@ namespace UnityEngine
             }
             int n = s_Behaviours.Count;
             for (int i = 0; i < n; i++) { Behaviour mb = s_Behaviours[i]; if (mb.m_Started && Msg(mb).Update is MethodInfo m && Ready(mb)) Call(mb, m); }
+            s_Context.Run();
             RunInvokes();
             RunCoroutines(false);
             n = s_Behaviours.Count;
@@ -440,6 +459,7 @@ namespace UnityEngine
         {
             foreach (Transform r in Roots.ToArray()) DestroyNow(r.m_GameObject);
             Roots.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear();
+            lock (s_Context.Posted) s_Context.Posted.Clear();
             AssetStore.Clear();
             Time.ResetClock();
             Input.ResetState();
