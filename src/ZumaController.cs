@@ -106,8 +106,7 @@ public class ZumaController
         // A negative stored level resets to 1, the same as the default.
         _level = _level.GetDecrypted() < 0 ? 1 : _level.GetDecrypted();
 
-        // This reads a different key from the one CompletedNewGuid writes, so completing the guide
-        // does not set this flag on the next launch.
+        // CompletedNewGuid writes this same key, so the flag survives to the next launch.
         _isZumaNewGuid = ObscuredPrefs.GetBool("zuma新手引导", false);
 
         // Item and guide managers are created on every Init, replacing any earlier instances.
@@ -216,8 +215,16 @@ public class ZumaController
             _zumaTagetNum++;
             ObscuredPrefs.SetInt(ZumaTagetNumkey, _zumaTagetNum);
             UIZumaMainView.Instance.UpdateTaget();
-            // The diamond amount returned here is not used by this caller.
-            GetDiomand(index);
+            // As in the other games, a diamond reward opens the result view, whose callback raises
+            // the level and tries the unlock; without one, UnLockNewgame runs at once.
+            if (GetDiomand(index) > 0)
+            {
+                UIResultView.Show(UIZumaMainView.Instance, UnLockNewgame, index);
+            }
+            else
+            {
+                UnLockNewgame(index);
+            }
         }
     }
 
@@ -271,7 +278,7 @@ public class ZumaController
 
     public void CompletedNewGuid()
     {
-        ObscuredPrefs.SetBool("纸牌新手引导", true);
+        ObscuredPrefs.SetBool("zuma新手引导", true);
         _isZumaNewGuid = true;
     }
 

@@ -665,8 +665,8 @@ namespace Zuma
             }
             else
             {
-                GameController.Instance.ZumaController.ItemZumaMgr.TryUserItem(ItemType.BoombItem);
-                return false;
+                // Any other item (the fail view asks for the undo) is spent as itself.
+                return GameController.Instance.ZumaController.ItemZumaMgr.TryUserItem(itemType);
             }
 
         }

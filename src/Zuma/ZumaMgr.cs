@@ -1102,8 +1102,7 @@ void CreatCircle(bool isGuid) {
             go.Setactive(false);
 
             go.transform.SetParent(tra.parent);
-            // EffectCompand was parented to this ball by CompandindexChange. It is detached first
-            // so it is not destroyed along with the ball.
+            // EffectCompand is detached from the ring before the ball goes.
             EffectCompand.transform.parent = null;
 
             Destroy(go);
@@ -1157,8 +1156,9 @@ void CreatCircle(bool isGuid) {
 
         void CompandindexChange(Ball ball)
         {
-            // The effect follows the merged ball until IS2048 detaches it.
-            EffectCompand.transform.SetParent(ball.transform);
+            // The effect sits on the ring's parent, not on the merged ball, so the bomb, undo and
+            // ring rebuilds that destroy balls leave it alive for the next merge.
+            EffectCompand.transform.SetParent(tra.parent);
             EffectCompand.transform.position = ball.transform.position;
             EffectCompand.Setactive(true);
             StartCoroutine(CompandindexChangeMatertial(ball));
@@ -1174,7 +1174,11 @@ void CreatCircle(bool isGuid) {
                 GameController.Instance.ZumaController.AddSorce(ball.NumIndex);
                 GameController.Instance.ZumaController.UpdateTagetNum(ball.NumIndex);
             }
-            ball.SetBallNum();
+            // IS2048 has destroyed a 2048 ball by now; its score still counts, its look is gone.
+            if (ball != null)
+            {
+                ball.SetBallNum();
+            }
             GameController.Instance.SetMgr.ShortShake();
         }
 
@@ -1325,7 +1329,11 @@ void CreatCircle(bool isGuid) {
             }
             _LastballIndexList.Clear();
             _LastMainBallIndex = 0;
-         
+            // As with the other items, an undo from the fail view clears the loss and the shot
+            // that caused it, so Update takes input again.
+            IsFail = false;
+            IsMove = false;
+            IsCompand = false;
         }
         /// <summary>
         /// 使用炸弹球
