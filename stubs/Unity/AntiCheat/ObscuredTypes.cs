@@ -1,76 +1,52 @@
 // Stand-in for the Anti-Cheat Toolkit (CodeStage.AntiCheat): obscured value types that hold their value plainly
 // (there is no memory cheating to guard against here), ObscuredPrefs stored through PlayerPrefs under the same keys,
-// and detectors that start and never fire. Not the real library.
+// and the detector and constants types whose namespaces src/ imports. Not the real library.
 using System;
 using UnityEngine;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>
+    public struct ObscuredInt
     {
         [SerializeField] int value;
         ObscuredInt(int v) { value = v; }
         public int GetDecrypted() => value;
         public static implicit operator ObscuredInt(int v) => new ObscuredInt(v);
         public static implicit operator int(ObscuredInt v) => v.value;
-        public static ObscuredInt operator ++(ObscuredInt v) => new ObscuredInt(v.value + 1);
-        public static ObscuredInt operator --(ObscuredInt v) => new ObscuredInt(v.value - 1);
-        public bool Equals(ObscuredInt o) => value == o.value;
-        public override bool Equals(object o) => o is ObscuredInt v && Equals(v);
-        public override int GetHashCode() => value.GetHashCode();
-        public int CompareTo(ObscuredInt o) => value.CompareTo(o.value);
         public override string ToString() => value.ToString();
-        public string ToString(string format) => value.ToString(format);
     }
 
     [Serializable]
-    public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>
+    public struct ObscuredLong
     {
         [SerializeField] long value;
         ObscuredLong(long v) { value = v; }
         public long GetDecrypted() => value;
         public static implicit operator ObscuredLong(long v) => new ObscuredLong(v);
         public static implicit operator long(ObscuredLong v) => v.value;
-        public static ObscuredLong operator ++(ObscuredLong v) => new ObscuredLong(v.value + 1);
-        public static ObscuredLong operator --(ObscuredLong v) => new ObscuredLong(v.value - 1);
-        public bool Equals(ObscuredLong o) => value == o.value;
-        public override bool Equals(object o) => o is ObscuredLong v && Equals(v);
-        public override int GetHashCode() => value.GetHashCode();
-        public int CompareTo(ObscuredLong o) => value.CompareTo(o.value);
         public override string ToString() => value.ToString();
-        public string ToString(string format) => value.ToString(format);
     }
 
     [Serializable]
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>, IComparable<ObscuredFloat>
+    public struct ObscuredFloat
     {
         [SerializeField] float value;
         ObscuredFloat(float v) { value = v; }
         public float GetDecrypted() => value;
         public static implicit operator ObscuredFloat(float v) => new ObscuredFloat(v);
         public static implicit operator float(ObscuredFloat v) => v.value;
-        public static ObscuredFloat operator ++(ObscuredFloat v) => new ObscuredFloat(v.value + 1);
-        public static ObscuredFloat operator --(ObscuredFloat v) => new ObscuredFloat(v.value - 1);
-        public bool Equals(ObscuredFloat o) => value.Equals(o.value);
-        public override bool Equals(object o) => o is ObscuredFloat v && Equals(v);
-        public override int GetHashCode() => value.GetHashCode();
-        public int CompareTo(ObscuredFloat o) => value.CompareTo(o.value);
         public override string ToString() => value.ToString();
-        public string ToString(string format) => value.ToString(format);
     }
 
     [Serializable]
-    public struct ObscuredBool : IEquatable<ObscuredBool>
+    public struct ObscuredBool
     {
         [SerializeField] bool value;
         ObscuredBool(bool v) { value = v; }
         public bool GetDecrypted() => value;
         public static implicit operator ObscuredBool(bool v) => new ObscuredBool(v);
         public static implicit operator bool(ObscuredBool v) => v.value;
-        public bool Equals(ObscuredBool o) => value == o.value;
-        public override bool Equals(object o) => o is ObscuredBool v && Equals(v);
-        public override int GetHashCode() => value.GetHashCode();
         public override string ToString() => value.ToString();
     }
 
@@ -93,17 +69,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 namespace CodeStage.AntiCheat.Detectors
 {
-    public class ObscuredCheatingDetector : MonoBehaviour
-    {
-        // Nothing can tamper with the obscured values here, so the callback never fires.
-        public static void StartDetection(Action callback) { }
-    }
+    // src/ only imports this namespace (nothing can tamper with the obscured values here); the type keeps it in existence.
+    public class ObscuredCheatingDetector : MonoBehaviour { }
 }
 
 namespace CodeStage.AntiCheat.Common
 {
-    public static class ACTkConstants
-    {
-        public const string Version = "stand-in";
-    }
+    // src/ only imports this namespace; the type keeps it in existence.
+    public static class ACTkConstants { }
 }

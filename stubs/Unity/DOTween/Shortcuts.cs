@@ -13,19 +13,19 @@ namespace DG.Tweening
         internal static TweenerCore<Vector3, Vector3, VectorOptions> V3(object target, DOGetter<Vector3> g, DOSetter<Vector3> s, Vector3 end, float d, bool snap)
             => new TweenerCore<Vector3, Vector3, VectorOptions>(target, g, snap ? v => s(new Vector3(MathF.Round(v.x), MathF.Round(v.y), MathF.Round(v.z))) : s, end, d, Vector3.LerpUnclamped);
 
-        internal static TweenerCore<Vector2, Vector2, VectorOptions> V2(object target, DOGetter<Vector2> g, DOSetter<Vector2> s, Vector2 end, float d, bool snap)
-            => new TweenerCore<Vector2, Vector2, VectorOptions>(target, g, snap ? v => s(new Vector2(MathF.Round(v.x), MathF.Round(v.y))) : s, end, d, Vector2.LerpUnclamped);
+        internal static TweenerCore<Vector2, Vector2, VectorOptions> V2(object target, DOGetter<Vector2> g, DOSetter<Vector2> s, Vector2 end, float d)
+            => new TweenerCore<Vector2, Vector2, VectorOptions>(target, g, s, end, d, Vector2.LerpUnclamped);
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
-            => V3(t, () => t.position, v => t.position = v, endValue, duration, snapping);
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform t, float endValue, float duration, bool snapping = false)
-            => V3(t, () => t.position, v => { var p = t.position; p.x = v.x; t.position = p; }, new Vector3(endValue, 0, 0), duration, snapping);
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform t, Vector3 endValue, float duration)
+            => V3(t, () => t.position, v => t.position = v, endValue, duration, false);
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform t, float endValue, float duration)
+            => V3(t, () => t.position, v => { var p = t.position; p.x = v.x; t.position = p; }, new Vector3(endValue, 0, 0), duration, false);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
             => V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, snapping);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false)
             => V3(t, () => t.localPosition, v => { var p = t.localPosition; p.x = v.x; t.localPosition = p; }, new Vector3(endValue, 0, 0), duration, snapping);
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
-            => V3(t, () => t.localPosition, v => { var p = t.localPosition; p.y = v.y; t.localPosition = p; }, new Vector3(0, endValue, 0), duration, snapping);
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform t, float endValue, float duration)
+            => V3(t, () => t.localPosition, v => { var p = t.localPosition; p.y = v.y; t.localPosition = p; }, new Vector3(0, endValue, 0), duration, false);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform t, Vector3 endValue, float duration)
             => V3(t, () => t.localScale, v => t.localScale = v, endValue, duration, false);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform t, float endValue, float duration)
@@ -50,19 +50,19 @@ namespace DG.Tweening
             => new TweenerCore<Quaternion, Vector3, QuaternionOptions>(t, () => t.localRotation, q => t.localRotation = q, endValue, duration, Rotate(mode));
 
         // A deterministic shake: the scale swings 'vibrato' times around its start, fading out, and ends at the start.
-        public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool fadeOut = true)
+        public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1, int vibrato = 10)
             => new TweenerCore<Vector3, Vector3, VectorOptions>(t, () => t.localScale, v => t.localScale = v, Vector3.zero, duration,
-                (s, _, f) => f >= 1 ? s : s + Vector3.one * (strength * (fadeOut ? 1 - f : 1) * MathF.Sin(f * vibrato * MathF.PI))).SetEase(Ease.Linear);
+                (s, _, f) => f >= 1 ? s : s + Vector3.one * (strength * (1 - f) * MathF.Sin(f * vibrato * MathF.PI))).SetEase(Ease.Linear);
     }
 
     public static class DOTweenModuleUI
     {
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOAnchorPos3D(this RectTransform t, Vector3 endValue, float duration, bool snapping = false)
-            => ShortcutExtensions.V3(t, () => t.anchoredPosition3D, v => t.anchoredPosition3D = v, endValue, duration, snapping);
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform t, float endValue, float duration, bool snapping = false)
-            => ShortcutExtensions.V2(t, () => t.anchoredPosition, v => { var p = t.anchoredPosition; p.y = v.y; t.anchoredPosition = p; }, new Vector2(0, endValue), duration, snapping);
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOSizeDelta(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
-            => ShortcutExtensions.V2(t, () => t.sizeDelta, v => t.sizeDelta = v, endValue, duration, snapping);
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOAnchorPos3D(this RectTransform t, Vector3 endValue, float duration)
+            => ShortcutExtensions.V3(t, () => t.anchoredPosition3D, v => t.anchoredPosition3D = v, endValue, duration, false);
+        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform t, float endValue, float duration)
+            => ShortcutExtensions.V2(t, () => t.anchoredPosition, v => { var p = t.anchoredPosition; p.y = v.y; t.anchoredPosition = p; }, new Vector2(0, endValue), duration);
+        public static TweenerCore<Vector2, Vector2, VectorOptions> DOSizeDelta(this RectTransform t, Vector2 endValue, float duration)
+            => ShortcutExtensions.V2(t, () => t.sizeDelta, v => t.sizeDelta = v, endValue, duration);
 
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Graphic g, float endValue, float duration)
             => new TweenerCore<Color, Color, ColorOptions>(g, () => g.color, c => { var k = g.color; k.a = c.a; g.color = k; }, new Color(0, 0, 0, endValue), duration, Color.LerpUnclamped);

@@ -11,9 +11,9 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
+        Linear = 1, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
         InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc,
-        InOutCirc, InBack = 26, OutBack, InOutBack, InBounce, OutBounce, InOutBounce, Flash, InFlash, OutFlash, InOutFlash
+        InOutCirc, InBack = 26, OutBack, InOutBack, InBounce, OutBounce, InOutBounce, Flash
     }
 
     public enum RotateMode { Fast, FastBeyond360 }
@@ -84,7 +84,7 @@ namespace DG.Tweening
                 case Ease.InBounce: return 1 - Bounce(1 - t);
                 case Ease.OutBounce: return Bounce(t);
                 case Ease.InOutBounce: return t < 0.5f ? (1 - Bounce(1 - 2 * t)) / 2 : (1 + Bounce(2 * t - 1)) / 2;
-                default: return t; // Linear; the Flash eases are approximated linearly here
+                default: return t; // Linear; Flash is approximated linearly here
             }
         }
 

@@ -7,14 +7,12 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
     public sealed class LabelTextAttribute : Attribute
     {
-        public LabelTextAttribute(string text) { Text = text; }
-        public string Text { get; }
+        public LabelTextAttribute(string text) { }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
     public sealed class LabelWidthAttribute : Attribute
     {
-        public LabelWidthAttribute(float width) { Width = width; }
-        public float Width { get; }
+        public LabelWidthAttribute(float width) { }
     }
 }

@@ -11,7 +11,7 @@ using UnityEngine;
 
 namespace ByteDance.Union
 {
-    public enum ABUAdnType { ABUAdnNone, ABUAdnPangle, ABUAdnGDT, ABUAdnBaidu, ABUAdnKs }
+    public enum ABUAdnType { ABUAdnPangle = 1, ABUAdnGDT, ABUAdnBaidu, ABUAdnKs }
 
     public enum ABURitSceneType { BURitSceneType_custom, ABURitSceneType_game_finish_rewards }
 

@@ -10,14 +10,13 @@ namespace Spine
 {
     public class Animation
     {
-        public Animation(string name, float duration) { Name = name; Duration = duration; }
-        public string Name { get; }
-        public float Duration { get; set; }
+        public Animation(float duration) { Duration = duration; }
+        public float Duration { get; }
     }
 
     public class SkeletonData
     {
-        public Animation FindAnimation(string animationName) => animationName == null ? null : new Animation(animationName, 1f);
+        public Animation FindAnimation(string animationName) => animationName == null ? null : new Animation(1f);
     }
 
     public class AnimationStateData
@@ -29,12 +28,8 @@ namespace Spine
     public class TrackEntry
     {
         public Animation Animation { get; internal set; }
-        public int TrackIndex { get; internal set; }
         public bool Loop { get; set; }
-        public float TimeScale { get; set; } = 1f;
         public float TrackTime { get; set; }
-        public event AnimationState.TrackEntryDelegate Complete;
-        internal void OnComplete() => Complete?.Invoke(this);
     }
 
     public class AnimationState
@@ -50,7 +45,7 @@ namespace Spine
         {
             var anim = Data.SkeletonData.FindAnimation(animationName) ?? throw new ArgumentException("Animation not found: " + animationName, nameof(animationName));
             while (tracks.Count <= trackIndex) tracks.Add(null);
-            return tracks[trackIndex] = new TrackEntry { Animation = anim, TrackIndex = trackIndex, Loop = loop };
+            return tracks[trackIndex] = new TrackEntry { Animation = anim, Loop = loop };
         }
 
         public void Update(float delta)
@@ -60,10 +55,10 @@ namespace Spine
                 var e = tracks[i];
                 if (e == null) continue;
                 float d = e.Animation.Duration, before = e.TrackTime;
-                e.TrackTime += delta * e.TimeScale;
+                e.TrackTime += delta;
                 const float eps = 1e-4f; // tolerate float drift in summed frame times
                 int ends = d <= 0 ? 0 : e.Loop ? (int)((e.TrackTime + eps) / d) - (int)((before + eps) / d) : before + eps < d && e.TrackTime + eps >= d ? 1 : 0;
-                for (int n = 0; n < ends && tracks[i] == e; n++) { e.OnComplete(); if (tracks[i] == e) Complete?.Invoke(e); }
+                for (int n = 0; n < ends && tracks[i] == e; n++) Complete?.Invoke(e);
             }
         }
     }
@@ -83,33 +78,13 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset = new SkeletonDataAsset();
     }
 
-    public class SkeletonAnimation : SkeletonRenderer
-    {
-        [SerializeField] string _animationName;
-        public bool loop;
-        public float timeScale = 1f;
-        [NonSerialized] Spine.AnimationState state;
-
-        public Spine.AnimationState AnimationState { get { Initialize(false); return state; } }
-        public string AnimationName { get => _animationName; set { _animationName = value; AnimationState.SetAnimation(0, value, loop); } }
-
-        public void Initialize(bool overwrite)
-        {
-            if (state != null && !overwrite) return;
-            state = new Spine.AnimationState((skeletonDataAsset ?? new SkeletonDataAsset()).GetAnimationStateData());
-            if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);
-        }
-
-        public virtual void Update() => AnimationState.Update(Time.deltaTime * timeScale);
-    }
+    public class SkeletonAnimation : SkeletonRenderer { }
 
     public class SkeletonGraphic : MaskableGraphic
     {
         public SkeletonDataAsset skeletonDataAsset = new SkeletonDataAsset();
         public string startingAnimation;
         public bool startingLoop;
-        public float timeScale = 1f;
-        public bool freeze;
         [NonSerialized] Spine.AnimationState state;
 
         public Spine.AnimationState AnimationState { get { Initialize(false); return state; } }
@@ -121,6 +96,6 @@ namespace Spine.Unity
             if (!string.IsNullOrEmpty(startingAnimation)) state.SetAnimation(0, startingAnimation, startingLoop);
         }
 
-        public virtual void Update() { if (!freeze) AnimationState.Update(Time.deltaTime * timeScale); }
+        public virtual void Update() => AnimationState.Update(Time.deltaTime);
     }
 }

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         sealed class Answer { public long code; public byte[] body; public string error; }
 
@@ -23,8 +23,8 @@ namespace UnityEngine.Networking
         public UnityWebRequest(string url) : this(url, "GET") { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
-        public string url { get; set; }
-        public string method { get; set; }
+        public string url { get; }
+        public string method { get; }
         public int timeout { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
@@ -40,13 +40,9 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its request can't be sent again");
-            operation = new UnityWebRequestAsyncOperation(this);
+            operation = new UnityWebRequestAsyncOperation();
             var msg = new HttpRequestMessage(new HttpMethod(method), MapUrl(url));
-            if (uploadHandler != null)
-            {
-                msg.Content = new ByteArrayContent(uploadHandler.data ?? Array.Empty<byte>());
-                if (uploadHandler.contentType != null) msg.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
-            }
+            if (uploadHandler != null) msg.Content = new ByteArrayContent(uploadHandler.data ?? Array.Empty<byte>());
             foreach (var h in headers)
                 if (!msg.Headers.TryAddWithoutValidation(h.Key, h.Value) && msg.Content != null)
                 { msg.Content.Headers.Remove(h.Key); msg.Content.Headers.TryAddWithoutValidation(h.Key, h.Value); }
@@ -96,21 +92,16 @@ namespace UnityEngine.Networking
             }
             return url;
         }
-
-        public void Dispose() { uploadHandler?.Dispose(); downloadHandler?.Dispose(); }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
-        public UnityWebRequest webRequest { get; }
+        internal UnityWebRequestAsyncOperation() { }
     }
 
-    public abstract class UploadHandler : IDisposable
+    public abstract class UploadHandler
     {
         public byte[] data { get; protected set; }
-        public string contentType { get; set; }
-        public void Dispose() { }
     }
 
     public sealed class UploadHandlerRaw : UploadHandler
@@ -118,12 +109,11 @@ namespace UnityEngine.Networking
         public UploadHandlerRaw(byte[] data) { this.data = data; }
     }
 
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         public byte[] data { get; private set; }
         public string text => data == null ? null : Encoding.UTF8.GetString(data);
         internal virtual void Receive(byte[] bytes) { data = bytes; }
-        public void Dispose() { }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
@@ -140,8 +130,6 @@ namespace UnityEngine.Networking
             texture = png ? new Texture2D(BE(bytes, 16), BE(bytes, 20)) : new Texture2D(100, 100);
         }
         static int BE(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
-
-        public static Texture2D GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerTexture)?.texture;
     }
 
     sealed class WebRequestRunner : MonoBehaviour

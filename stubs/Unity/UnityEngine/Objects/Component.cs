@@ -80,7 +80,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => PlayerLoop.StopCoroutines(this, c => routine != null && c.m_Routine == routine);
         public void StopCoroutine(Coroutine routine) => PlayerLoop.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(string methodName) => PlayerLoop.StopCoroutines(this, c => c.m_Method == methodName);
-        public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this, c => true);
 
         public void Invoke(string methodName, float time) => PlayerLoop.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -88,8 +87,6 @@ namespace UnityEngine
             if (repeatRate <= 0.00001f) throw new ArgumentException("Invoke repeat rate has to be larger than 0.00001F");
             PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
         }
-        public void CancelInvoke() => PlayerLoop.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => PlayerLoop.CancelInvokes(this, methodName ?? "");
         public bool IsInvoking() => PlayerLoop.IsInvoking(this, null);
         public bool IsInvoking(string methodName) => PlayerLoop.IsInvoking(this, methodName ?? "");
 

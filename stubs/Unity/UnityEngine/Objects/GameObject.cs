@@ -34,8 +34,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
         public bool CompareTag(string tag) => m_Tag == tag;
-        // Objects kept by DontDestroyOnLoad are in that scene, as in Unity.
-        public SceneManagement.Scene scene => transform.root.m_GameObject.m_DontDestroy ? new SceneManagement.Scene { m_DontDestroyOnLoad = true, m_Index = -1 } : SceneManagement.SceneManager.GetActiveScene();
 
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy
@@ -81,7 +79,7 @@ namespace UnityEngine
                 return transform;
             }
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type req in new[] { rc.m_Type0 })
                     if (req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
             Component c = PlayerLoop.CreateComponent(componentType, this);
             if (c == null) return null;
@@ -191,18 +189,6 @@ namespace UnityEngine
             }
             foreach (GameObject go in PlayerLoop.AllActive()) if (go.m_Name == name) return go;
             return null;
-        }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in PlayerLoop.AllActive()) if (go.m_Tag == tag) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var l = new List<GameObject>();
-            foreach (GameObject go in PlayerLoop.AllActive()) if (go.m_Tag == tag) l.Add(go);
-            return l.ToArray();
         }
 
         // ---- messages ----

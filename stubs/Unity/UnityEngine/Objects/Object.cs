@@ -24,7 +24,6 @@ namespace UnityEngine
             set { if (this is Component c && c.m_GameObject is GameObject g) g.m_Name = value; else m_Name = value; }
         }
 
-        public int GetInstanceID() => m_InstanceID;
         public override int GetHashCode() => m_InstanceID;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && m_Destroyed;
         public override string ToString() => m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
@@ -88,12 +87,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             if (IsAssetObject(obj)) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
             PlayerLoop.ScheduleDestroy(obj, t);
-        }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
-        {
-            if (IsNull(obj)) return;
-            if (IsAssetObject(obj) && !allowDestroyingAssets) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
-            PlayerLoop.DestroyNow(obj);
         }
         static bool IsAssetObject(Object o) => (o as GameObject ?? (o as Component)?.m_GameObject)?.m_IsAsset == true;
 

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         // One frame: time and input advance, then Start, Update, Invokes and coroutines, LateUpdate, end of frame, Destroy.
         public static void Step(float seconds) => PlayerLoop.Step(seconds);
-        public static void SendApplicationFocus(bool focus) { Application.isFocused = focus; PlayerLoop.Broadcast(m => m.Focus, focus); }
+        public static void SendApplicationFocus(bool focus) { PlayerLoop.Broadcast(m => m.Focus, focus); }
         public static void SendApplicationPause(bool pause) => PlayerLoop.Broadcast(m => m.Pause, pause);
         // Destroys every object and clears loop state, asset caches, time and input (for tests).
         public static void Reset() => PlayerLoop.Reset();
@@ -42,31 +42,6 @@ namespace UnityEngine
         public override bool keepWaiting => !m_Predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_Until = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_Until < 0) m_Until = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_Until;
-                if (!wait) m_Until = -1f;
-                return wait;
-            }
-        }
-        public override void Reset() => m_Until = -1f;
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
@@ -88,14 +63,11 @@ namespace UnityEngine
         internal int m_DoneFrame;
         public bool isDone { get; private set; }
         public float progress { get; private set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed
         {
             add { if (isDone) value?.Invoke(this); else m_Completed += value; }
             remove => m_Completed -= value;
         }
-        internal void SetProgress(float p) => progress = p;
         internal void Complete()
         {
             if (isDone) return;
@@ -382,10 +354,6 @@ namespace UnityEngine
             MethodInfo m = Find(mb.GetType(), name ?? "");
             if (m == null) { Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called."); return; }
             s_Invokes.Add(new InvokeEntry { owner = mb, name = name, method = m, due = Time.time + time, rate = rate });
-        }
-        internal static void CancelInvokes(MonoBehaviour mb, string name)
-        {
-            foreach (InvokeEntry e in s_Invokes) if (ReferenceEquals(e.owner, mb) && (name == null || e.name == name)) e.dead = true;
         }
         internal static bool IsInvoking(MonoBehaviour mb, string name) =>
             s_Invokes.Exists(e => !e.dead && ReferenceEquals(e.owner, mb) && (name == null || e.name == name));

@@ -50,8 +50,6 @@ namespace UnityEngine
             if (m_Parent is Transform t) p = t.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(m_LocalRotation) * (p - GetLocalPosition()), m_LocalScale);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition)
         {
@@ -90,7 +88,6 @@ namespace UnityEngine
             if (index < 0 || index >= m_Children.Count) throw new IndexOutOfRangeException("Transform child out of bounds");
             return m_Children[index];
         }
-        public int GetSiblingIndex() => Math.Max(0, Siblings?.IndexOf(this) ?? 0);
         public void SetSiblingIndex(int index)
         {
             List<Transform> s = Siblings;
@@ -111,11 +108,6 @@ namespace UnityEngine
                 cur = next;
             }
             return cur;
-        }
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent) if (ReferenceEquals(t, p)) return true;
-            return false;
         }
         public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true); }
         public IEnumerator GetEnumerator() { for (int i = 0; i < m_Children.Count; i++) yield return m_Children[i]; }
@@ -181,12 +173,6 @@ namespace UnityEngine
                 float w = pr.width * (m_AnchorMax.x - m_AnchorMin.x) + m_SizeDelta.x, h = pr.height * (m_AnchorMax.y - m_AnchorMin.y) + m_SizeDelta.y;
                 return new Rect(-m_Pivot.x * w, -m_Pivot.y * h, w, h);
             }
-        }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect pr = ParentRect;
-            if (axis == Axis.Horizontal) m_SizeDelta.x = size - pr.width * (m_AnchorMax.x - m_AnchorMin.x);
-            else m_SizeDelta.y = size - pr.height * (m_AnchorMax.y - m_AnchorMin.y);
         }
         public void GetLocalCorners(Vector3[] corners)
         {

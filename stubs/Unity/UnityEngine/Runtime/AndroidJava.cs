@@ -68,14 +68,8 @@ namespace UnityEngine
     }
 }
 
+// src imports UnityEngine.Android but calls nothing in it.
 namespace UnityEngine.Android
 {
-    public struct Permission
-    {
-        public const string Camera = "android.permission.CAMERA", Microphone = "android.permission.RECORD_AUDIO",
-            FineLocation = "android.permission.ACCESS_FINE_LOCATION", CoarseLocation = "android.permission.ACCESS_COARSE_LOCATION",
-            ExternalStorageRead = "android.permission.READ_EXTERNAL_STORAGE", ExternalStorageWrite = "android.permission.WRITE_EXTERNAL_STORAGE";
-        public static bool HasUserAuthorizedPermission(string permission) => true;
-        public static void RequestUserPermission(string permission) => Debug.Log("Permission.RequestUserPermission(" + permission + ")");
-    }
+    public struct Permission { }
 }

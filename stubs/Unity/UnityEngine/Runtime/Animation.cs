@@ -7,17 +7,8 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string m_Name; internal float m_NormalizedTime, m_Speed; internal bool m_Loop;
+        internal string m_Name; internal float m_NormalizedTime, m_Speed;
         public float normalizedTime => m_NormalizedTime;
-        public float length => 1f;
-        public float speed => m_Speed;
-        public float speedMultiplier => 1f;
-        public bool loop => m_Loop;
-        public int shortNameHash => Animator.StringToHash(m_Name ?? "");
-        public int fullPathHash => Animator.StringToHash("Base Layer." + (m_Name ?? ""));
-        public int nameHash => fullPathHash;
-        public bool IsName(string name) => name != null && (name == m_Name || name == "Base Layer." + m_Name);
-        public bool IsTag(string tag) => false;
     }
 
     public sealed class Animator : Behaviour, IActivationAware
@@ -29,12 +20,7 @@ namespace UnityEngine
         [NonSerialized] float m_StateStart = float.NaN;
         [NonSerialized] readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 
-        public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
         public float speed { get => m_Speed; set => m_Speed = value; }
-        public bool applyRootMotion { get; set; }
-        public bool isInitialized => m_Controller != null;
-
-        public static int StringToHash(string name) { unchecked { int h = (int)2166136261; foreach (char c in name ?? "") h = (h ^ c) * 16777619; return h; } }
 
         void Begin(string state, float normalizedTime) { m_State = state; m_StateStart = Activation.Now - normalizedTime / Math.Max(1e-6f, Math.Abs(m_Speed)); }
         [NonSerialized] bool m_WasLive;
@@ -53,18 +39,8 @@ namespace UnityEngine
             return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = (Time.time - m_StateStart) * m_Speed, m_Speed = m_Speed };
         }
         public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) { Activation.Sync(this); Begin(stateName, float.IsInfinity(normalizedTime) || float.IsNaN(normalizedTime) ? 0f : normalizedTime); }
-        public void Rebind() => Begin(m_DefaultState, 0f);
-        public void Update(float deltaTime) { }
 
         public void SetBool(string name, bool value) => m_Params[name] = value;
-        public bool GetBool(string name) => m_Params.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetInteger(string name, int value) => m_Params[name] = value;
-        public int GetInteger(string name) => m_Params.TryGetValue(name, out object v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => m_Params[name] = value;
-        public float GetFloat(string name) => m_Params.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetTrigger(string name) => m_Params[name] = true;
-        public void ResetTrigger(string name) => m_Params.Remove(name);
     }
 }

@@ -12,30 +12,15 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-        internal static void RaiseLog(string text, string stack, LogType type) => logMessageReceived?.Invoke(text, stack, type);
-
         static string Setting(string name) { string v = Environment.GetEnvironmentVariable(name); return string.IsNullOrEmpty(v) ? null : v; }
 
         public static RuntimePlatform platform => Enum.TryParse(Setting("UNITY_PLATFORM"), true, out RuntimePlatform p) ? p : RuntimePlatform.WindowsEditor;
-        public static bool isEditor => platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static bool isPlaying => true;
-        public static bool isFocused { get; internal set; } = true;
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; } = true;
-        public static string version => Setting("UNITY_APP_VERSION") ?? "1.0";
-        public static string identifier => Setting("UNITY_APP_IDENTIFIER") ?? "com.fruitgame.app";
-        public static string productName => "水果碰碰消";
-        public static string companyName => "DefaultCompany";
-        public static string unityVersion => "2019.4.40f1";
+        public static string version => "1.0";
 
         static string s_Root;
         internal static string ProjectRoot
@@ -53,7 +38,7 @@ namespace UnityEngine
         }
         static string Unix(string p) => p.Replace('\\', '/').TrimEnd('/');
         public static string dataPath => Unix(Path.Combine(ProjectRoot, "Assets"));
-        public static string streamingAssetsPath => Unix(Setting("UNITY_STREAMING_ASSETS_PATH") ?? dataPath + "/StreamingAssets");
+        public static string streamingAssetsPath => dataPath + "/StreamingAssets";
         public static string persistentDataPath
         {
             get
@@ -63,10 +48,8 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string temporaryCachePath { get { string p = Unix(Path.Combine(persistentDataPath, "Cache")); Directory.CreateDirectory(p); return p; } }
 
-        public static void Quit() => Quit(0);
-        public static void Quit(int exitCode) { Debug.Log("Application.Quit(" + exitCode + ")"); Player.QuitRequested = true; }
+        public static void Quit() { Debug.Log("Application.Quit(0)"); Player.QuitRequested = true; }
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): AudioSource, AudioListener. No sound device: a clip "plays" for its length
+// Stand-in for Unity (UnityEngine): AudioSource. No sound device: a clip "plays" for its length
 // in unscaled game time. Not the real engine.
 using System;
 
@@ -7,9 +7,8 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour, IActivationAware
     {
         [SerializeField] AudioClip m_Clip;
-        [SerializeField] float m_Volume = 1f, m_Pitch = 1f, m_SpatialBlend;
-        [SerializeField] bool m_Loop, m_Mute, m_PlayOnAwake = true;
-        [SerializeField] int m_Priority = 128;
+        [SerializeField] float m_Volume = 1f;
+        [SerializeField] bool m_Loop, m_PlayOnAwake = true;
         [NonSerialized] float m_Start = -1f, m_PausedAt = -1f, m_OneShotEnd = -1f;
         [NonSerialized] bool m_WasLive;
 
@@ -23,16 +22,12 @@ namespace UnityEngine
 
         public AudioClip clip { get => m_Clip; set { if (value != m_Clip) { Stop(); m_Clip = value; } } }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float pitch { get => m_Pitch; set => m_Pitch = value; }
-        public float spatialBlend { get => m_SpatialBlend; set => m_SpatialBlend = Mathf.Clamp01(value); }
-        public int priority { get => m_Priority; set => m_Priority = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public bool mute { get => m_Mute; set => m_Mute = value; }
         public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
 
         static float Now => Time.unscaledTime;
         float StartNow => Activation.InTick ? Now - Time.unscaledDeltaTime : Now;
-        float Length => m_Clip == null ? 0f : m_Clip.length / Math.Max(0.01f, Math.Abs(m_Pitch));
+        float Length => m_Clip == null ? 0f : m_Clip.length;
         float Elapsed => m_Start < 0 ? 0f : (m_PausedAt >= 0 ? m_PausedAt : Now) - m_Start;
 
         public bool isPlaying
@@ -46,25 +41,10 @@ namespace UnityEngine
                 return m_Loop || Elapsed < Length;
             }
         }
-        public float time
-        {
-            get { float l = Length; if (l <= 0) return 0f; float e = Elapsed; return m_Loop ? e % l : Math.Min(e, l); }
-            set { if (m_Start >= 0) m_Start = (m_PausedAt >= 0 ? m_PausedAt : Now) - value; }
-        }
 
         public void Play() { Activation.Sync(this); if (m_Clip == null) return; m_Start = StartNow; m_PausedAt = -1f; }
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) { if (m_Clip == null) return; m_Start = Now + delay; m_PausedAt = -1f; }
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) m_OneShotEnd = Math.Max(m_OneShotEnd, Now + clip.length); }
         public void Stop() { m_Start = -1f; m_PausedAt = -1f; m_OneShotEnd = -1f; }
         public void Pause() { if (m_Start >= 0 && m_PausedAt < 0) m_PausedAt = Now; }
-        public void UnPause() { if (m_PausedAt >= 0) { m_Start += Now - m_PausedAt; m_PausedAt = -1f; } }
-    }
-
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

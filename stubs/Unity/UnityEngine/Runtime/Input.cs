@@ -4,19 +4,12 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum TouchType { Direct, Indirect, Stylus }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public TouchType type { get; set; }
-        public float pressure { get; set; }
     }
 
     public enum KeyCode
@@ -38,24 +31,17 @@ namespace UnityEngine
         static readonly List<KeyValuePair<KeyCode, bool>> s_Keys = new List<KeyValuePair<KeyCode, bool>>();
         static Vector2 s_Pos, s_PrevPos;
         static bool s_Pressed, s_Down, s_Up;
-        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_KeyDown = new HashSet<KeyCode>(), s_KeyUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_KeyDown = new HashSet<KeyCode>();
         static Touch[] s_Touches = new Touch[0];
 
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static bool touchSupported => Application.isMobilePlatform;
         public static Vector3 mousePosition => new Vector3(s_Pos.x, s_Pos.y, 0f);
         public static bool GetMouseButton(int button) => button == 0 && s_Pressed;
         public static bool GetMouseButtonDown(int button) => button == 0 && s_Down;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_Up;
         public static int touchCount => s_Touches.Length;
         public static Touch[] touches => (Touch[])s_Touches.Clone();
-        public static Touch GetTouch(int index) => s_Touches[index];
-        public static bool GetKey(KeyCode key) => key == KeyCode.Mouse0 ? s_Pressed : s_Held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => key == KeyCode.Mouse0 ? s_Down : s_KeyDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => key == KeyCode.Mouse0 ? s_Up : s_KeyUp.Contains(key);
-        public static bool anyKey => s_Pressed || s_Held.Count > 0;
-        public static bool anyKeyDown => s_Down || s_KeyDown.Count > 0;
+        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => s_KeyDown.Contains(key);
 
         internal static void QueuePointer(Vector2 pos, bool pressed) => s_Pointer.Enqueue(new PointerEvent { pos = pos, pressed = pressed });
         internal static void QueueKey(KeyCode key, bool pressed) => s_Keys.Add(new KeyValuePair<KeyCode, bool>(key, pressed));
@@ -73,25 +59,25 @@ namespace UnityEngine
             if (s_Pressed || s_Up)
             {
                 TouchPhase ph = s_Down ? TouchPhase.Began : s_Up ? TouchPhase.Ended : s_Pos != s_PrevPos ? TouchPhase.Moved : TouchPhase.Stationary;
-                s_Touches = new[] { new Touch { fingerId = 0, position = s_Pos, rawPosition = s_Pos, deltaPosition = s_Down ? Vector2.zero : s_Pos - s_PrevPos, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = ph, pressure = 1f } };
+                s_Touches = new[] { new Touch { position = s_Pos, deltaPosition = s_Down ? Vector2.zero : s_Pos - s_PrevPos, phase = ph } };
             }
             else s_Touches = new Touch[0];
 
-            s_KeyDown.Clear(); s_KeyUp.Clear();
+            s_KeyDown.Clear();
             var changedKeys = new HashSet<KeyCode>(); var rest = new List<KeyValuePair<KeyCode, bool>>();
             foreach (var k in s_Keys)
             {
                 if (changedKeys.Contains(k.Key)) { rest.Add(k); continue; }
                 if (k.Value == s_Held.Contains(k.Key)) continue;
                 changedKeys.Add(k.Key);
-                if (k.Value) { s_Held.Add(k.Key); s_KeyDown.Add(k.Key); } else { s_Held.Remove(k.Key); s_KeyUp.Add(k.Key); }
+                if (k.Value) { s_Held.Add(k.Key); s_KeyDown.Add(k.Key); } else s_Held.Remove(k.Key);
             }
             s_Keys.Clear(); s_Keys.AddRange(rest);
         }
 
         internal static void ResetState()
         {
-            s_Pointer.Clear(); s_Keys.Clear(); s_Held.Clear(); s_KeyDown.Clear(); s_KeyUp.Clear();
+            s_Pointer.Clear(); s_Keys.Clear(); s_Held.Clear(); s_KeyDown.Clear();
             s_Pressed = s_Down = s_Up = false; s_Pos = s_PrevPos = Vector2.zero; s_Touches = new Touch[0];
         }
     }

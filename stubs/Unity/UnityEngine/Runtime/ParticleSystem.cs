@@ -4,11 +4,9 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
-
     public sealed class ParticleSystem : Component, IActivationAware
     {
-        [SerializeField] float m_Duration = 1f, m_SimulationSpeed = 1f;
+        [SerializeField] float m_Duration = 1f;
         [SerializeField] bool m_Looping, m_PlayOnAwake = true;
         [NonSerialized] float m_Start = float.NaN, m_PausedAt = float.NaN;
         [NonSerialized] bool m_WasLive;
@@ -25,18 +23,14 @@ namespace UnityEngine
             public float duration { get => m_PS.m_Duration; set => m_PS.m_Duration = value; }
             public bool loop { get => m_PS.m_Looping; set => m_PS.m_Looping = value; }
             public bool playOnAwake { get => m_PS.m_PlayOnAwake; set => m_PS.m_PlayOnAwake = value; }
-            public float simulationSpeed { get => m_PS.m_SimulationSpeed; set => m_PS.m_SimulationSpeed = value; }
         }
         public MainModule main => new MainModule(this);
 
-        float Elapsed => ((float.IsNaN(m_PausedAt) ? Time.time : m_PausedAt) - m_Start) * m_SimulationSpeed;
+        float Elapsed => ((float.IsNaN(m_PausedAt) ? Time.time : m_PausedAt) - m_Start);
         bool Running { get { Activation.Sync(this); return !float.IsNaN(m_Start) && (m_Looping || Elapsed < m_Duration); } }
         public bool isPlaying => Running && float.IsNaN(m_PausedAt);
         public bool isPaused => Running && !float.IsNaN(m_PausedAt);
         public bool isStopped => !Running;
-        public bool isEmitting => isPlaying;
-        public int particleCount => Running ? 1 : 0;
-        public float time => !Running ? 0f : m_Looping ? Elapsed % Math.Max(1e-6f, m_Duration) : Elapsed;
 
         ParticleSystem[] All(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         public void Play() => Play(true);
@@ -49,12 +43,9 @@ namespace UnityEngine
             }
         }
         public void Stop() => Stop(true);
-        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in All(withChildren)) { Activation.Sync(p); p.m_Start = p.m_PausedAt = float.NaN; } }
+        public void Stop(bool withChildren) { foreach (var p in All(withChildren)) { Activation.Sync(p); p.m_Start = p.m_PausedAt = float.NaN; } }
         public void Pause() => Pause(true);
         public void Pause(bool withChildren) { foreach (var p in All(withChildren)) if (p.isPlaying) p.m_PausedAt = Time.time; }
-        public void Clear() => Clear(true);
-        public void Clear(bool withChildren) { }
-        public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren) { foreach (var p in All(withChildren)) if (p.Running) return true; return false; }
     }
 }

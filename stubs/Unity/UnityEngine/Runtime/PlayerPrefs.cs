@@ -45,7 +45,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) => TryGet(key, out var e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         public static bool HasKey(string key) => TryGet(key, out _);
         public static void DeleteKey(string key) { lock (s_Lock) { if (Data.Remove(key ?? "")) Save(); } }
-        public static void DeleteAll() { lock (s_Lock) { Data.Clear(); Save(); } }
 
         public static void Save()
         {

@@ -8,16 +8,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float timeSinceLevelLoad => time;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedTime => time;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = value < 0 ? 0 : value; }
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static double timeAsDouble => time;
-        public static double realtimeSinceStartupAsDouble => unscaledTime;
 
         internal static void Advance(float seconds)
         {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1 }
 
     public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
 
@@ -14,17 +14,14 @@ namespace UnityEngine
     {
         [SerializeField] RenderMode m_RenderMode;
         [SerializeField] Camera m_Camera;
-        [SerializeField] float m_PlaneDistance = 100f;
         [SerializeField] bool m_OverrideSorting;
         [SerializeField] int m_SortingOrder;
 
         // A nested canvas follows its root canvas's render mode.
         public RenderMode renderMode { get => isRootCanvas ? m_RenderMode : rootCanvas.renderMode; set { m_RenderMode = value; Layout(); } }
-        public Camera worldCamera { get => m_Camera != null || isRootCanvas ? m_Camera : rootCanvas.worldCamera; set => m_Camera = value; }
-        public float planeDistance { get => m_PlaneDistance; set => m_PlaneDistance = value; }
-        public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
+        public Camera worldCamera => m_Camera != null || isRootCanvas ? m_Camera : rootCanvas.worldCamera;
+        public bool overrideSorting => m_OverrideSorting;
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public float scaleFactor => 1f;
         public bool isRootCanvas => ParentCanvas() == null;
         public Canvas rootCanvas { get { var c = this; for (var p = c.ParentCanvas(); p != null; p = p.ParentCanvas()) c = p; return c; } }
 
@@ -100,7 +97,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
             => ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local) && rect.rect.Contains(local);
 
@@ -114,7 +110,6 @@ namespace UnityEngine.UI
     public class GraphicRaycaster : BaseRaycaster
     {
         [SerializeField] bool m_IgnoreReversedGraphics = true;
-        public bool ignoreReversedGraphics { get => m_IgnoreReversedGraphics; set => m_IgnoreReversedGraphics = value; }
         Canvas canvas => GetComponent<Canvas>();
         internal Canvas RootCanvas { get { var c = canvas; return c != null ? c.rootCanvas : null; } }
 
@@ -158,7 +153,7 @@ namespace UnityEngine.UI
                 resultAppendList.Add(new RaycastResult
                 {
                     gameObject = g.gameObject, module = this, distance = dist, index = resultAppendList.Count, depth = depth,
-                    sortingOrder = order, screenPosition = pos, worldPosition = origin + dir * dist, worldNormal = -(g.transform.rotation * Vector3.forward)
+                    sortingOrder = order
                 });
         }
 

@@ -5,42 +5,18 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.UI
 {
-    public interface IMaterialModifier { Material GetModifiedMaterial(Material baseMaterial); }
-
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
-        static Material s_DefaultMaterial;
         [SerializeField] protected Material m_Material;
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] bool m_RaycastTarget = true;
 
-        public virtual Color color { get => m_Color; set { m_Color = value; SetVerticesDirty(); } }
+        public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-        public static Material defaultGraphicMaterial
-            => s_DefaultMaterial != null ? s_DefaultMaterial : (s_DefaultMaterial = new Material { name = "Default UI Material" });
-        public virtual Material defaultMaterial => defaultGraphicMaterial;
-        public virtual Material material { get => m_Material != null ? m_Material : defaultMaterial; set { m_Material = value; SetMaterialDirty(); } }
+        public virtual Material material { set => m_Material = value; }
         public RectTransform rectTransform => transform as RectTransform;
 
-        // The nearest active and enabled Canvas at or above this object.
-        public Canvas canvas
-        {
-            get
-            {
-                for (var t = transform; t != null; t = t.parent)
-                {
-                    var c = t.GetComponent<Canvas>();
-                    if (c != null && c.isActiveAndEnabled) return c;
-                }
-                return null;
-            }
-        }
-
-        public virtual void SetAllDirty() { SetVerticesDirty(); SetMaterialDirty(); }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
-        public virtual void SetNativeSize() { }
 
         // Whether the raycast filters above (canvas groups, masks) let a ray at sp through, up to a canvas that overrides sorting.
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
@@ -63,13 +39,13 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic, IMaterialModifier
+    public abstract class MaskableGraphic : Graphic
     {
         [NonSerialized] protected bool m_ShouldRecalculateStencil = true;
         [NonSerialized] protected Material m_MaskMaterial;
         [NonSerialized] protected int m_StencilValue;
         [SerializeField] bool m_Maskable = true;
-        public bool maskable { get => m_Maskable; set => m_Maskable = value; }
+        public bool maskable => m_Maskable;
 
         public virtual Material GetModifiedMaterial(Material baseMaterial)
         {
@@ -85,31 +61,16 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         [SerializeField] Sprite m_Sprite;
-        [NonSerialized] Sprite m_OverrideSprite;
-        [SerializeField] Type m_Type;
-        [SerializeField] bool m_PreserveAspect;
-        [SerializeField] FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] float m_FillAmount = 1f;
-        [SerializeField] bool m_FillClockwise = true;
-        [SerializeField] int m_FillOrigin;
 
-        public Sprite sprite { get => m_Sprite; set { m_Sprite = value; SetAllDirty(); } }
-        public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set => m_OverrideSprite = value; }
-        public Type type { get => m_Type; set => m_Type = value; }
-        public bool preserveAspect { get => m_PreserveAspect; set => m_PreserveAspect = value; }
-        public FillMethod fillMethod { get => m_FillMethod; set => m_FillMethod = value; }
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public bool fillClockwise { get => m_FillClockwise; set => m_FillClockwise = value; }
-        public int fillOrigin { get => m_FillOrigin; set => m_FillOrigin = value; }
 
         // The sprite's pixel size (pixels per unit 100, reference pixels per unit 100).
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
-            var s = overrideSprite;
+            var s = m_Sprite;
             if (s == null) return;
             var rt = rectTransform;
             rt.anchorMax = rt.anchorMin;
@@ -121,15 +82,13 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected string m_Text = "";
         [SerializeField] int m_FontSize = 14;
-        public virtual string text { get => m_Text; set { m_Text = value ?? ""; SetVerticesDirty(); } }
+        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
     }
 
     [RequireComponent(typeof(RectTransform))]
     public class Mask : UIBehaviour, ICanvasRaycastFilter
     {
-        [SerializeField] bool m_ShowMaskGraphic = true;
-        public bool showMaskGraphic { get => m_ShowMaskGraphic; set => m_ShowMaskGraphic = value; }
         public RectTransform rectTransform => transform as RectTransform;
         public Graphic graphic => GetComponent<Graphic>();
         public virtual bool MaskEnabled() => IsActive() && graphic != null;
