@@ -53,6 +53,12 @@ public static class Scene
         new GameObject("UdpMgr").AddComponent<UdpMgr>();
         new GameObject("GameEventMgr").AddComponent<GameEventMgr>();
         new GameObject("AndroidCallBack").AddComponent<AndroidCallBack>();
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            // The phone's activity hands its channel and device ids over as the game starts; the
+            // game itself asks again only for a new player.
+            new AndroidJavaClass("com.unity3d.player.UnityPlayerActivity").CallStatic("GetUnityCall");
+        }
 
         var controllerObject = new GameObject("GameController");
         controllerObject.SetActive(false);
