@@ -54,6 +54,8 @@ public class Host
             case "screen": _out.Write(Screen()); break;
             case "wait": Wait(F(1)); break;
             case "click": Click(string.Join(" ", words.Skip(1))); break;
+            case "type": Type(line.Trim().Substring(4).TrimStart()); break;
+            case "away": Away(F(1)); break;
             case "tap": Drag(new Vector2(F(1), F(2)), new Vector2(F(1), F(2))); break;
             case "drag": Drag(new Vector2(F(1), F(2)), new Vector2(F(3), F(4))); break;
             case "key":
@@ -77,10 +79,38 @@ public class Host
         Player.SetPointer(to, false); Wait(0.1f);
     }
 
+    /// <summary>Types into the focused input field as a phone keyboard does, through the field's text.</summary>
+    private void Type(string text)
+    {
+        var field = EventSystem.current?.currentSelectedGameObject?.GetComponent<InputField>();
+        if (field == null || !field.isActiveAndEnabled)
+        {
+            _out.WriteLine("no focused input field");
+            return;
+        }
+        field.text += text;
+        Wait(0.1f);
+    }
+
+    /// <summary>
+    /// The player switches to another app for a while and comes back: focus lost, paused; no frames
+    /// run meanwhile; then resumed and focused.
+    /// </summary>
+    private void Away(float seconds)
+    {
+        Player.SendApplicationFocus(false);
+        Player.SendApplicationPause(true);
+        if (RealTime) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+        _gameTime += seconds;
+        Player.SendApplicationPause(false);
+        Player.SendApplicationFocus(true);
+        Wait(0.1f);
+    }
+
     private void Click(string name)
     {
         var button = Objects().Where(Shown)
-            .Select(t => t.GetComponent<Button>())
+            .Select(t => (Selectable)t.GetComponent<Button>() ?? t.GetComponent<InputField>())
             .LastOrDefault(b => b != null && (b.name == name || Path(b.transform).EndsWith("/" + name)));
         if (button == null)
         {

@@ -4,7 +4,8 @@ using System.Threading;
 
 /// <summary>
 /// The start: builds the scene, then steps the player loop and, between frames, carries out the
-/// lines typed on standard input (screen, click NAME, tap X Y, drag X1 Y1 X2 Y2, key KEY, wait S, quit).
+/// lines typed on standard input (screen, click NAME, tap X Y, drag X1 Y1 X2 Y2, key KEY, type TEXT, wait S,
+/// away S, quit).
 /// </summary>
 public static class Program
 {

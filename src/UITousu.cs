@@ -173,7 +173,7 @@ public class UItousu : UIInstance
 
     private void ToDesItems()
     {
-        var items = _bind.contentRect.GetComponentsInChildren<TouSuPrefab>();
+        var items = _bind.contentRect.GetComponentsInChildren<TouSuPrefab>(true);
         foreach (var item in items)
         {
             Destroy(item.gameObject);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -50,5 +51,17 @@ public sealed class AndroidTests : IDisposable
         game.Until(() => rewarded);
         Assert.Equal("900000003", slot.adID);
         game.Until(() => !GGMgr.IsOnReward1second);
+    }
+
+    [Fact]
+    public void ComingBackFromAnotherAppShowsTheFullScreenAdWhoseShowReachesTheServer()
+    {
+        // The game sends its ad reports to the port it knows (UdpMgr.ggPoint).
+        using var game = new GameFixture(udpPort: 41234).ToHome();
+        var slot = SingBase<GGMgr>.Instance.ggs.Find(x => x.ggName == GGname.全屏广告);
+        game.Until(() => slot.LoadSuccess);
+
+        game.Do("away 5");
+        game.Until(() => game.Server.Reports.Any(r => r.StartsWith("10001,79,close_full_video_ad/csj,900000004,show")));
     }
 }

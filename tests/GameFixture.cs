@@ -18,13 +18,13 @@ public sealed class GameFixture : IDisposable
     public readonly Host Host;
     public readonly StringWriter Output = new StringWriter();
 
-    public GameFixture(bool buildScene = true)
+    public GameFixture(bool buildScene = true, int udpPort = 0)
     {
         Player.Reset();
         // A fresh process: no message handlers left by the game objects of earlier tests.
         ((System.Collections.IDictionary)typeof(CMsgDispatcher).GetField("_handlers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
-        Server = Server.Start(0, 0, log: TextWriter.Null);
+        Server = Server.Start(0, udpPort, log: TextWriter.Null);
         Environment.SetEnvironmentVariable("UNITY_URL_MAP", "https://api.fruitgame.example=http://127.0.0.1:" + Server.Port);
         Host = new Host(Output) { RealTime = false };
         if (buildScene) Scene.Build();

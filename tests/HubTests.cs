@@ -167,7 +167,8 @@ public class HubTests
     {
         game.Do("click qpBtn");
         var form = GameFixture.Find<UItousuBind>();
-        game.Until(() => form.contentRect.GetComponentsInChildren<TouSuPrefab>().Length == 13);
+        game.Until(() => form.contentRect.GetComponentsInChildren<TouSuPrefab>().Length >= 13);
+        Assert.Equal(13, form.contentRect.GetComponentsInChildren<TouSuPrefab>().Length);
         Tap(game, form.contentRect.GetComponentsInChildren<TouSuPrefab>().Single(t => t.nameTip.text == "骚扰").myButton);
         Assert.True(form.frameSubmit.activeSelf);
         Assert.Equal("骚扰", form.biaotiText.text);
@@ -183,11 +184,19 @@ public class HubTests
         Assert.True(Showing("请输入内容"));
         Assert.True(Open<UItousu>());
 
-        form.inputField.text = "总是弹出广告";
+        Tap(game, form.inputField);
+        game.Do("type " + new string('长', 201), "click submitBtn");
+        Assert.True(Showing("内容超出200字"));
+
+        form.inputField.text = "";
+        game.Do("wait 3", "type 总是弹出广告");
         Assert.Equal("6/200", form.textCount.text);
         game.Do("click submitBtn");
         game.Until(() => Showing("提交成功"));
         Assert.False(Open<UItousu>());
+
+        // Reopened, it lists the reasons alone: the rows of the last form went with it.
+        ComplaintForm(game);
     }
 
     [Fact]

@@ -134,6 +134,10 @@ namespace UnityEngine.EventSystems
         protected override void OnEnable() { base.OnEnable(); if (!s_Systems.Contains(this)) s_Systems.Add(this); }
         protected override void OnDisable() { s_Systems.Remove(this); base.OnDisable(); }
 
+        // The selected object (a pressed Selectable), which keyboard input goes to.
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -179,6 +183,7 @@ namespace UnityEngine.EventSystems
         {
             p.eligibleForClick = true; p.delta = Vector2.zero; p.dragging = false; p.useDragThreshold = true;
             p.pressPosition = p.position; p.pointerPressRaycast = p.pointerCurrentRaycast;
+            SetSelectedGameObject(null); // a press elsewhere deselects; a Selectable pressed selects itself
             var pressed = ExecuteEvents.ExecuteHierarchy(over, p, ExecuteEvents.pointerDownHandler);
             if (pressed == null) pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
             p.pointerPress = pressed;

@@ -29,7 +29,11 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public virtual void OnPointerDown(PointerEventData eventData) { }
+        // A press selects what it lands on, as Unity's Selectable does (an InputField then takes the keyboard).
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left && IsInteractable()) EventSystem.current?.SetSelectedGameObject(gameObject);
+        }
         public virtual void OnPointerUp(PointerEventData eventData) { }
     }
 
@@ -105,7 +109,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable
+    public class InputField : Selectable, IPointerClickHandler
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [SerializeField] protected Text m_TextComponent;
@@ -136,5 +140,8 @@ namespace UnityEngine.UI
         }
 
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
+
+        // A click focuses the field, as a press does.
+        public virtual void OnPointerClick(PointerEventData eventData) => OnPointerDown(eventData);
     }
 }
