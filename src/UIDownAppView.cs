@@ -58,14 +58,14 @@ public class UIDownAppView : UIInstance, IMsgReceiver
         base.OnClose();
         CMsgDispatcher.RemoveAllMessageHandler(this);
 
-        UILoadingView.Show(0);
+        GameController.Instance.IsNewOrOld();
 
     }
 
    
     private void ShowDownProgress(params object[] param)
     {
-        _bind.text100.text = ((double)param[0]).ToString("0.0") + "%";
+        _bind.text100.text = double.Parse((string)param[0], System.Globalization.CultureInfo.InvariantCulture).ToString("0.0") + "%";
     }
 
     private void OninstallBtn()
@@ -78,7 +78,7 @@ public class UIDownAppView : UIInstance, IMsgReceiver
     protected override void OnUpdate()
     {
         base.OnUpdate();
-        _bind.text100.text = ww?.downloadProgress + " ";
+        if (ww != null) _bind.text100.text = ww.downloadProgress + " ";
     }
 
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,5 +64,29 @@ public sealed class AndroidTests : IDisposable
 
         game.Do("away 5");
         game.Until(() => game.Server.Reports.Any(r => r.StartsWith("10001,79,close_full_video_ad/csj,900000004,show")));
+    }
+
+    [Fact]
+    public void UpdateDownloadShowsItsRisingPercentageAndClosingTheOfferLeadsANewPlayerToThePrivacyDialog()
+    {
+        using var game = new GameFixture(buildScene: false);
+        game.Server.State.VersionCode = GameServer.GameState.GameVersionCode + 1;
+        Scene.Build();
+        game.Until(() => GameFixture.Shown("UIDownAppView(Clone)"));
+        var view = GameFixture.Find<UIDownAppViewBind>();
+
+        game.Do("click installBtn2");
+        var shown = new List<string>();
+        game.Until(() =>
+        {
+            if (shown.LastOrDefault() != view.text100.text) shown.Add(view.text100.text);
+            return view.text100.text == "100.0%";
+        });
+        game.Do("wait 0.5");
+        Assert.Equal("100.0%", view.text100.text);
+        Assert.True(shown.Count > 3, string.Join(" ", shown));
+
+        game.Do("click closeBtn");
+        game.Until(() => GameFixture.Shown("UIYsxyView(Clone)"));
     }
 }

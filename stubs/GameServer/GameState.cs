@@ -13,6 +13,7 @@ namespace GameServer
     {
         public const int GameVersionCode = 2;          // StatesGame.version_code
         const string Site = "https://api.fruitgame.example";
+        public const string DownloadPath = "/download/game.apk";
         const int NewPlayerHb = 3000, Hb = 300, SignGold = 500, SignYb = 1000, QuestGold = 200, CqgGold = 2000, TapGold = 50;
         const int TapsPerDay = 10, DrawsPerDay = 10, FreeDraws = 3;
 
@@ -40,7 +41,9 @@ namespace GameServer
         static readonly JsonSerializerOptions Json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         readonly object gate = new object();
-        readonly int versionCode;
+        // What the version answer reports: a version_code above the game's offers the update; forced, it can't be closed.
+        public int VersionCode { get; set; }
+        public bool ForceUpdate { get; set; }
         readonly Dictionary<string, Func<object>> routes;
 
         public int Gold { get; private set; } = 1200;   // the account's balance before this session
@@ -57,7 +60,7 @@ namespace GameServer
 
         public GameState(int versionCode)
         {
-            this.versionCode = versionCode;
+            VersionCode = versionCode;
             routes = new Dictionary<string, Func<object>>(StringComparer.OrdinalIgnoreCase)
             {
                 ["/api/v79.User/first"] = () => Ok(new { privacy = Site + "/privacy.html", agreement = Site + "/agreement.html" }),
@@ -67,8 +70,8 @@ namespace GameServer
                 ["/api/v79.User/getUserSaf"] = () => Ok(new { status = 1 }),
                 ["/api/v79.common/version"] = () => Ok(new
                 {
-                    force_update = 0, update_content = "修复已知问题", version_code = versionCode,
-                    version_num = "1.0." + versionCode, download_url = Site + "/download/game.apk",
+                    force_update = ForceUpdate ? 1 : 0, update_content = "修复已知问题", version_code = VersionCode,
+                    version_num = "1.0." + VersionCode, download_url = Site + DownloadPath,
                 }),
                 ["/api/v79.event_tracking_log/addLog"] = () => Ok(),
                 ["/api/v79.complaint/doComplaint"] = () => Ok(null, "投诉成功"),
@@ -137,8 +140,8 @@ namespace GameServer
             {
                 id = 10001, invitation_code = "FG10001", app_id = 79, agent_id = 1, reg_agent_id = 1, agent_pid = 0,
                 imei = "", oaid = "", mac = "", imei_imitate = "", reg_time = 0, reg_date = 0, reg_ip = "127.0.0.1", reg_hour = 0,
-                nickname = "测试玩家", face = Site + "/static/face.png", level = 1, version_num = "1.0." + versionCode,
-                now_version_num = "1.0." + versionCode, version_code = versionCode, device_type = "android",
+                nickname = "测试玩家", face = Site + "/static/face.png", level = 1, version_num = "1.0." + VersionCode,
+                now_version_num = "1.0." + VersionCode, version_code = VersionCode, device_type = "android",
                 cash_out_status = 1, cash_out_money = "0", status = 1, new_user_gold = 0, now_gold = Gold, now_yb = Yb,
                 count_gold = Gold, is_new_user = newPlayerHbOpen ? 1 : 0, rqz = 0, cqg_gold = cqgClaimed ? 0 : CqgGold,
             },

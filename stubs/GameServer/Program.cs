@@ -8,7 +8,8 @@ namespace GameServer
     static class Program
     {
         // Settings: GAME_SERVER_PORT (or --port N, default 8080), GAME_UDP_PORT (default 41234),
-        // GAME_VERSION_CODE (default the game's own version_code, so no update is offered).
+        // GAME_VERSION_CODE (default the game's own version_code, so no update is offered), GAME_FORCE_UPDATE (1: the
+        // update offered is forced).
         public static int Main(string[] args)
         {
             int port = Setting("GAME_SERVER_PORT", 8080);
@@ -18,6 +19,7 @@ namespace GameServer
             int versionCode = Setting("GAME_VERSION_CODE", GameState.GameVersionCode);
 
             using var server = Server.Start(port, udpPort, versionCode);
+            server.State.ForceUpdate = Setting("GAME_FORCE_UPDATE", 0) == 1;
             Console.WriteLine("listening on http://127.0.0.1:" + server.Port);
             var done = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };

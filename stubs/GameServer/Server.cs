@@ -16,6 +16,11 @@ namespace GameServer
         static readonly byte[] FacePng = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 
+        // The update package that the version answer announces: 256 KB of its own, sent in 16 parts a tenth of a
+        // second apart, as over a phone's connection, so that the game's download progress rises.
+        static readonly byte[] Package = new byte[256 * 1024];
+        const int PackageParts = 16;
+
         readonly TcpListener http;
         readonly UdpClient udp;
         readonly Thread httpThread, udpThread;
@@ -111,6 +116,11 @@ namespace GameServer
                         type = "image/png";
                         body = FacePng;
                     }
+                    else if (path == GameState.DownloadPath)
+                    {
+                        type = "application/vnd.android.package-archive";
+                        body = Package;
+                    }
                     else
                     {
                         string json = State.Answer(path);
@@ -124,7 +134,12 @@ namespace GameServer
                     string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\nContent-Type: " + type
                         + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
                     stream.Write(Encoding.ASCII.GetBytes(head));
-                    stream.Write(body);
+                    if (body != Package) stream.Write(body);
+                    else for (int i = 0; i < PackageParts; i++)
+                    {
+                        stream.Write(body, i * body.Length / PackageParts, body.Length / PackageParts);
+                        Thread.Sleep(100);
+                    }
                 }
                 catch (Exception e)
                 {

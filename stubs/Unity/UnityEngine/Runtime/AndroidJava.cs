@@ -1,10 +1,16 @@
 // Stand-in for Unity (UnityEngine): AndroidJavaObject/AndroidJavaClass. In the editor there is no Java side: each
 // call is logged and answers the default value. With UNITY_PLATFORM=Android the few calls the game waits on are
 // answered as the phone's activity would (UnitySendMessage to the "AndroidCallBack" object, with values from the
-// UNITY_ANDROID_* settings); the rest are logged. Not the real engine.
+// UNITY_ANDROID_* settings); the activity's install(url) downloads the file (through UNITY_URL_MAP), reports its
+// progress to DownProgressCallBack on the player loop and logs the install that a phone would do; the rest are
+// logged. Not the real engine.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -36,6 +42,9 @@ namespace UnityEngine
                     SendToUnity("PinPaiCallBack", Setting("UNITY_ANDROID_BRAND", "StandIn"));
                     SendToUnity("SoftIdCallBack", Setting("UNITY_ANDROID_SOFT_ID", "1"));
                     break;
+                case "com.unity3d.player.UnityPlayerActivity.install":
+                    Install((string)args[0]);
+                    break;
                 case "com.unity3d.player.UnityPlayerActivity.testWxLogin":
                     SendToUnity("WxCallBack", Setting("UNITY_ANDROID_WX", "stand-in-openid|stand-in-unionid|微信玩家|"));
                     break;
@@ -49,6 +58,37 @@ namespace UnityEngine
                     return (T)(object)(self.m_Items?.Count ?? 0);
             }
             return default;
+        }
+
+        static readonly HttpClient s_Http = new HttpClient();
+
+        // The activity's download: the percentage received so far ("0.0" to "100.0") after each part, then the
+        // install, which is the device's and is only logged.
+        static void Install(string url)
+        {
+            var loop = SynchronizationContext.Current; // the player loop's: the call comes from a button
+            Task.Run(async () =>
+            {
+                try
+                {
+                    using var resp = await s_Http.GetAsync(Networking.UnityWebRequest.MapUrl(url), HttpCompletionOption.ResponseHeadersRead);
+                    resp.EnsureSuccessStatusCode();
+                    long total = resp.Content.Headers.ContentLength ?? -1, read = 0;
+                    using var body = await resp.Content.ReadAsStreamAsync();
+                    var part = new byte[16384];
+                    for (int n; (n = await body.ReadAsync(part)) > 0;)
+                    {
+                        read += n;
+                        string percent = (total > 0 ? read * 100.0 / total : 0).ToString("0.0", CultureInfo.InvariantCulture);
+                        loop.Post(_ => SendToUnity("DownProgressCallBack", percent), null);
+                    }
+                    loop.Post(_ => Debug.Log($"AndroidJava: install {url} ({read} bytes downloaded) - installing is the device's, not done here"), null);
+                }
+                catch (Exception e)
+                {
+                    loop.Post(_ => Debug.Log("AndroidJava: download of " + url + " failed: " + e.Message), null);
+                }
+            });
         }
 
         public void Call(string methodName, params object[] args) => Bridge<object>(this, methodName, args);
