@@ -239,6 +239,20 @@ public class GameController : MonoBehaviour
         // Set last, since OnApplicationFocus uses it to know the controllers exist.
         BInited = true;
     }
+    /// <summary>
+    /// The controllers save every few frames, each at its own cadence, once they exist.
+    /// </summary>
+    void Update()
+    {
+        if (BInited == false)
+            return;
+
+        Num2048Controller.Update();
+        TieLieController.Update();
+        CardController.Update();
+        ZumaController.Update();
+        TetrisController.Update();
+    }
     void OnApplicationFocus(bool focus)
     {
         // Before InitMgrs the controllers are null, so losing focus early must not save.

@@ -117,8 +117,9 @@ public class Num2048Controller
     public void Update()
     {
         // Saves on every ninth frame instead of every frame to limit writes; progress made since
-        // the last save can be lost on a crash.
-        if (Time.frameCount % 9 == 0)
+        // the last save can be lost on a crash. Not while an item is in use: saving ends its use
+        // (a swap's first pick).
+        if (Time.frameCount % 9 == 0 && !Item2048Mgr.IsUsingItem())
         {
             Save();
         }
@@ -127,8 +128,10 @@ public class Num2048Controller
     public void Save()
     {
         Item2048Mgr.SaveItemDate();
-        // The null check lets Save run while no board manager exists.
-        Num2048.Num2048Mgr._instance?.SaveNuminfo();
+        // The null check lets Save run while no board manager exists; a board still loading (all
+        // zeros) is not saved over the one that it is about to load.
+        if (Num2048.Num2048Mgr._instance?.gameState != Num2048.Num2048Mgr.GameState.Loading)
+            Num2048.Num2048Mgr._instance?.SaveNuminfo();
     }
 
     /// <summary>

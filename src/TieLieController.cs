@@ -232,11 +232,12 @@ public class TieLieController
     }
 
     /// <summary>
-    /// Saves the item data every twelfth frame.
+    /// Saves the item data every twelfth frame, but not while an item is in use: saving ends its
+    /// use (a swap's first pick).
     /// </summary>
     public void Update()
     {
-        if (Time.frameCount % 12 == 0) { Save(); }
+        if (Time.frameCount % 12 == 0 && !ItemTielineMgr.IsUsingItem()) { Save(); }
     }
 
     public bool IsGameFail()

@@ -1,5 +1,7 @@
+using UnityEngine;
+
 /// <summary>
-/// The ad code's toasts; they are shown as the game's own tips (TipsMgr.ShowTip).
+/// The ad code's debug toasts; they go to the log, not to the player's tip line.
 /// </summary>
 public class ToastManager
 {
@@ -7,6 +9,6 @@ public class ToastManager
 
     public void ShowToast(string message)
     {
-        SingBase<TipsMgr>.Instance.ShowTip(message);
+        Debug.Log(message);
     }
 }

@@ -64,6 +64,8 @@ public sealed class AndroidTests : IDisposable
 
         game.Do("away 5");
         game.Until(() => game.Server.Reports.Any(r => r.StartsWith("10001,79,close_full_video_ad/csj,900000004,show")));
+        // The ad code's debug toasts go to the log, not to the player's tips.
+        Assert.DoesNotContain("FullScreenVideoAd", Host.Screen());
     }
 
     [Fact]

@@ -23,6 +23,12 @@ public sealed class GameFixture : IDisposable
         Player.Reset();
         // A fresh process: no message handlers left by the game objects of earlier tests.
         ((System.Collections.IDictionary)typeof(CMsgDispatcher).GetField("_handlers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+        // Nor static references to them (the controllers' periodic saves go through these).
+        foreach (var field in typeof(GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)))
+        {
+            if (typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType) && !field.IsInitOnly) field.SetValue(null, null);
+        }
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
         Server = Server.Start(0, udpPort, log: TextWriter.Null);
         Environment.SetEnvironmentVariable("UNITY_URL_MAP", "https://api.fruitgame.example=http://127.0.0.1:" + Server.Port);

@@ -67,6 +67,8 @@ public class ZumaTests
         Assert.Equal(new[] { 3, 2, 4, 2 }, Values());
         Assert.Equal(4L, Score);
         Assert.Equal(4L, (long)Zuma.ZumaHistorySorce);
+        // Saved every few frames, without waiting for the app to lose focus.
+        Assert.Equal("[3,2,4,2]", ObscuredPrefs.GetString("BallIndexListKey"));
     }
 
     [Fact]
@@ -123,21 +125,23 @@ public class ZumaTests
     [Fact]
     public void UndoPutsBackTheRingAndTheCentreBallOfTheLastShot()
     {
-        using var game = Play("[1,2,3,4]", 1);
+        using var game = Play("[1,2,3,4]", 5);
         Shoot(game, 2, 5, 2);
-        Assert.Equal(new[] { 1, 2, 1, 3, 4 }, Values());
+        Assert.Equal(new[] { 1, 2, 5, 3, 4 }, Values());
 
         game.Do("click WithdrawItemBtn", "wait 1");
 
         Assert.Equal(new[] { 1, 2, 3, 4 }, Values());
-        Assert.Equal(1, Centre);
+        Assert.Equal(5, Centre);
         Assert.Equal(2, Count(ItemType.WithdrawItem));
+        Player.SendApplicationFocus(false);
+        Assert.Equal(5, ObscuredPrefs.GetInt("MainIndexkey"));
     }
 
     [Fact]
     public void BombRemovesTheBallItHitsAndTheGapCloses()
     {
-        using var game = Play("[1,2,1,3]", 4);
+        using var game = Play("[1,2,1,3]", 5);
         game.Do("click BoombBtn");
         Assert.Equal(-1, Centre);
 
@@ -146,6 +150,9 @@ public class ZumaTests
         Assert.Equal(new[] { 2, 3 }, Values());
         Assert.Equal(2, Count(ItemType.BoombItem));
         Assert.Equal("2", UIZumaMainView.Instance._bind.BoomCounttext.text);
+        // The new centre ball is the one saved.
+        Player.SendApplicationFocus(false);
+        Assert.Equal(Centre, ObscuredPrefs.GetInt("MainIndexkey"));
     }
 
     [Fact]
@@ -186,6 +193,21 @@ public class ZumaTests
         Assert.False(ZumaMgr.Instance.CheckFail());
         Assert.Equal(-1, Centre);
         Shoot(game, 0, 20, 2);
+        Assert.Equal(19, Ring.childCount);
+    }
+
+    [Fact]
+    public void WithNoUndoLeftTheFailViewSellsOneForDiamondsAndUsesIt()
+    {
+        using var game = Play(Full, 4, items: Items(0, 3, 3), diamonds: 10);
+        Lose(game);
+
+        game.Do("click ExchangBtn", "wait 0.5");
+        Assert.True(Active<UICommView>());
+        game.Do("click UICommView(Clone)/Panel/YesBtn", "wait 0.5");
+
+        Assert.Equal(0, (int)GameController.Instance.UserDateMgr.Diamond);
+        Assert.False(Active<UIFailView>());
         Assert.Equal(19, Ring.childCount);
     }
 
@@ -245,10 +267,29 @@ public class ZumaTests
 
         Assert.True(Zuma.ZumaGuideMgr.IsZumaGuid);
         Assert.True(ObscuredPrefs.GetBool("ZumaGuidKey", false));
+        // Its finger no longer pulses.
+        var finger = GameFixture.Find<UIZumaGuidViewBind>().Finger2;
+        Assert.Single(Enumerable.Range(0, 10).Select(_ => { game.Host.Step(); return finger.localScale; }).Distinct());
         Assert.Equal(10, Ring.childCount);
         Assert.Equal(0L, Score);
         // The merge effect sat on a ball of the tutorial ring; it outlives the rebuild.
         Assert.True(ZumaMgr.Instance.EffectCompand != null);
+    }
+
+    [Fact]
+    public void LeavingDuringTheTutorialClosesItAndComingBackStartsItAgain()
+    {
+        UIZumaGuidView.Instance = null;
+        using var game = new GameFixture();
+        game.ToHome();
+        game.Until(() => Active<UIZumaGuidView>() && Ring.childCount == 8);
+
+        game.Do("click StopBtn", "wait 0.5", "click ReturnHomeBtn", "wait 1");
+        Assert.True(Active<UIMainView>());
+        Assert.False(Active<UIZumaGuidView>());
+
+        game.Do("click UIMainView(Clone)/StartBtn");
+        game.Until(() => Active<UIZumaGuidView>() && Ring.childCount == 8);
     }
 
     [Fact]

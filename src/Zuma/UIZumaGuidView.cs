@@ -140,8 +140,8 @@ namespace Zuma
 
         public void CloseAni()
         {
-            // This replaces the stored sequence, so OnClose kills this fade rather than the finger
-            // loop.
+            // The finger loop is killed before the stored sequence is replaced by this fade.
+            sequence?.Kill();
             sequence = DOTween.Sequence();
             sequence.Append(_bind.Des.DOFade(0, 0.5f));
             sequence.Join(_bind.Finger.DOFade(0,0.5f));

@@ -29,6 +29,7 @@ namespace Zuma
         /// </summary>
         private string boombDesStr = "是否花费10钻石购买一个炸弹道具";
         private string univalDesStr = "是否花费20钻石购买一个万能道具";
+        private string withdrawDesStr = "是否花费10钻石购买一个撤销道具";
 
         /// <summary>
         /// Read in RestMoney to decide whether the tap-reward button btn4 is shown.
@@ -413,6 +414,7 @@ namespace Zuma
             base.OnClose();
 
             UIUtility.Setactive(ZuResource, false);
+            UIMgr.Close<UIZumaGuidView>();
             AudiosZumaMgr.Instance().ChangeBGMStatus(false);
             CMsgDispatcher.RemoveAllMessageHandler(this);
         }
@@ -665,8 +667,21 @@ namespace Zuma
             }
             else
             {
-                // Any other item (the fail view asks for the undo) is spent as itself.
-                return GameController.Instance.ZumaController.ItemZumaMgr.TryUserItem(itemType);
+                // Any other item (the fail view asks for the undo) is spent as itself, or bought as
+                // a bomb is.
+                if (GameController.Instance.ZumaController.ItemZumaMgr.TryUserItem(itemType))
+                {
+                    return true;
+                }
+                if (GameController.Instance.UserDateMgr.IsEnoughDiomand(10, RewardTpye.Diomand))
+                {
+                    UICommView.Show(YesWithdrawItemAction, NoAction, withdrawDesStr);
+                }
+                else
+                {
+                    UIDiomandView.Show(this, DiomandPos(), itemType, YesWithdrawItemAction, null);
+                }
+                return false;
             }
 
         }

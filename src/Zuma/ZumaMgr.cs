@@ -233,6 +233,18 @@ void CreatCircle(bool isGuid) {
         }
 
         /// <summary>
+        /// Back in Zuma with the guide unfinished (its view closed with the Zuma view): the guide
+        /// starts again as at the start.
+        /// </summary>
+        void OnEnable()
+        {
+            if (_obj != null && !GameController.Instance.ZumaController.ZumaGuideMgr.IsZumaGuid)
+            {
+                SingBase<NetMgr>.Instance.GameToPost(JieKouEnum.首页数据, shouyeOK, shouyeFail);
+            }
+        }
+
+        /// <summary>
         /// Used both for a failed request and when the first-play reward is not active. In both
         /// cases the normal board is built with the background fully visible.
         /// </summary>
@@ -280,6 +292,7 @@ void CreatCircle(bool isGuid) {
 
         public void EndGuid() {
             Debug.LogError("进到这个历来!!!!!!!!!!!!!!!");
+            IsMove = true;
             CloseGuidBall();
             StartCoroutine(IECreatBall());
         }
@@ -669,6 +682,7 @@ void CreatCircle(bool isGuid) {
             MainBall.GetComponent<Ball>().NumIndex = index;
             MainBall. GetComponent<Ball>().CreatAni();
             MainBall.GetComponent<Ball>().SetBallNum();
+            _mainindex = index;
         }
 
 
@@ -1279,6 +1293,7 @@ void CreatCircle(bool isGuid) {
             MainBall.transform.localScale = Vector3.zero;
             Ball ball = MainBall.GetComponent<Ball>();
             ball.NumIndex = _LastMainBallIndex;
+            _mainindex = ball.NumIndex;
             ball.SetBallNum();
             ball.CreatAni();
             // The ring has grown since the snapshot. Extra balls at the end are destroyed and the
@@ -1369,9 +1384,10 @@ void CreatCircle(bool isGuid) {
         /// </summary>
         public void Save()
         {
-            // Progress is stored only while IsZumaGuid is true. CreatBall reads these keys back on
-            // the next start.
-            if (GameController.Instance.ZumaController.ZumaGuideMgr.IsZumaGuid)
+            // Progress is stored only while IsZumaGuid is true, and once the ring is built and not
+            // moving (the controllers save every few frames, from the start and while the tutorial
+            // ring is replaced). CreatBall reads these keys back on the next start.
+            if (GameController.Instance.ZumaController.ZumaGuideMgr.IsZumaGuid && MainBall != null && !IsMove)
             {
                 _ballIndexList.Clear();
                 for (int i = 0; i < tra.childCount; i++)
