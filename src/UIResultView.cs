@@ -122,7 +122,7 @@ public class UIResultView : UIInstance
 		        UIUtility.SetSprite(_bind.TagetIcon, EImagePath.icon, string.Format("circular"));
 		        _bind.TagetIcon.SetNativeSize();
 		        _bind.TagetIcon.color = UIUtility.GetColorNum(Utility.GetBallColor(_sorce, Utility.GetUntil(n)));
-		        _bind.TagetNum.text = n > 4096 ? Utility.SwitchUnit(_sorce) : n.ToString();
+		        _bind.TagetNum.text = n > 4096 ? Utility.SwitchUnit(n) : n.ToString();
 		        _bind.DiomondCount.text = GameController.Instance.GameTypeMgr.GetRewardDimandCount(_sorce).ToString();
                 // The circular icon is scaled to twice its size and tinted with the color for the
                 // ball value.

@@ -13,13 +13,14 @@ public class CardTests
     static CardMgr Mgr => CardMgr.Instance;
 
     /// <summary>A new player leaves Zuma's red-envelope guide and opens the card game with the given saved board and hand.</summary>
-    static GameFixture Card(string columns = null, string hand = null, bool tutorialDone = true, string items = null, int count2048 = 0)
+    static GameFixture Card(string columns = null, string hand = null, bool tutorialDone = true, string items = null, int count2048 = 0, int best = 0)
     {
         var game = new GameFixture(buildScene: false);
         if (columns != null) ObscuredPrefs.SetString("CardDatekey", columns);
         if (hand != null) ObscuredPrefs.SetString("creatCardDatekey", hand);
         if (items != null) ObscuredPrefs.SetString("itemCardDateKey", items);
         if (count2048 > 0) ObscuredPrefs.SetInt("CountCompund2048CardKey", count2048);
+        if (best > 0) Utility.PlayerPrefsSetBigInt("CardHistorySorceKey", best);
         Scene.Build();
         game.ToHome();
         // Zuma's red-envelope guide, when the home answer opens it, would stay over the next game: closed first.
@@ -154,6 +155,8 @@ public class CardTests
     public void BuyingScissorsWithAdDiamondsStartsTheCut()
     {
         using var game = Card(null, null, items: "[{\"Id\":3,\"Times\":0,\"IsCanUsered\":1},{\"Id\":4,\"Times\":3,\"IsCanUsered\":1},{\"Id\":5,\"Times\":2,\"IsCanUsered\":1}]");
+        Player.SendApplicationFocus(false);
+        Assert.Equal($"[{Mgr.Down.GetChild(0).GetComponent<Card.Card>().Index},{Mgr.GetCurCard.Index}]", ObscuredPrefs.GetString("creatCardDatekey"));
         Drop(game, 0);
         game.Do("click ScissorBtn", "wait 1", "click AdBtn", "wait 1.5");
         Assert.Equal(1, Controller.ItemCardMgr.GetItemTypeCount(ItemType.ScissorItem));
@@ -165,8 +168,9 @@ public class CardTests
     public void FullBoardShowsTheFailDialogAndRestartClearsIt()
     {
         const string full = "[0,1,2,3,4,5,6,7,8]";
-        using var game = Card($"[{full},{full},{full},{full}]", "[1,2]");
+        using var game = Card($"[{full},{full},{full},{full}]", "[1,2]", best: 64);
         game.Until(() => GameFixture.Find<UIFailViewBind>() is UIFailViewBind v && v.gameObject.activeInHierarchy);
+        Assert.Equal("0", GameFixture.Find<UIFailViewBind>().CurSroce.text);
         game.Do("click ReStartBtn", "wait 1");
         Assert.All(Enumerable.Range(0, 4), i => Assert.All(Column(i), n => Assert.Equal(0, n)));
         Assert.Equal(0, (int)Controller.CardSorce);

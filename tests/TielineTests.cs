@@ -52,6 +52,8 @@ public class TielineTests
 
     static int At(int x, int y) => Tile(x, y).NumIndex;
 
+    static string Board() => LitJson.JsonMapper.ToJson(Enumerable.Range(0, 5).Select(x => Enumerable.Range(0, 5).Select(y => At(x, y)).ToArray()).ToArray());
+
     static long Score => GameController.Instance.TieLieController.TieLieSorce;
 
     /// <summary>Presses on the first cell, moves through the others in small steps, releases, and lets the board settle.</summary>
@@ -166,6 +168,15 @@ public class TielineTests
     }
 
     [Fact]
+    public void ATargetAbove4096IsShownShortenedInTheResult()
+    {
+        // '<' is index 12 (4096): two of them make 8192.
+        using var game = Start(Rows("<<121", "21212", "12121", "21212", "12121"), seed: () => ObscuredPrefs.SetInt("TieLieTagetNumkey", 13));
+        Chain(game, (0, 0), (1, 0));
+        Assert.Equal("8K", GameFixture.Find<UIResultViewBind>().TagetNum.text);
+    }
+
+    [Fact]
     public void HammerRemovesATileAndSwapExchangesTwo()
     {
         using var game = Start(Rows("12345", "23456", "34567", "45678", "11223"));
@@ -173,9 +184,11 @@ public class TielineTests
         game.Do("click UITielineMainView(Clone)/HammerBtn", Tap(2, 2));
         game.Host.Wait(1.5f);
         Assert.Equal(new[] { 4, 3 }, new[] { At(2, 2), At(2, 1) });
+        Assert.Equal(Board(), ObscuredPrefs.GetString("NumInfoKey"));
         game.Do("click UITielineMainView(Clone)/ExchangeBtn", Tap(0, 0), Tap(1, 0));
         game.Host.Wait(1f);
         Assert.Equal(new[] { 2, 1 }, new[] { At(0, 0), At(1, 0) });
+        Assert.Equal(Board(), ObscuredPrefs.GetString("NumInfoKey"));
 
         var items = GameController.Instance.TieLieController.ItemTielineMgr;
         Assert.Equal(new[] { 4, 4 }, new[] { items.GetHammerCount(), items.GetExchangeItemCount() });

@@ -512,6 +512,7 @@ namespace Card
                         _curCard = card;
                         go.name = "card" + _index;
                         _index++;
+                        _domNum[i] = card.Index;
                     }
                     if (CheckFail()) {
                         StartCoroutine(FailAni());
@@ -685,7 +686,7 @@ namespace Card
            
              yield return new WaitForSeconds(0.8f);
             AudiosMgr.Instance().PlaySound(SoundName.lose);
-            UIFailView.Show(GameController.Instance.CardController.CardHistorySorce.ToString(), GameController.Instance.CardController.CardHistorySorce.ToString(),UICardMainView.Instance);
+            UIFailView.Show(GameController.Instance.CardController.CardHistorySorce.ToString(), GameController.Instance.CardController.CardSorce.ToString(),UICardMainView.Instance);
 
         }
 

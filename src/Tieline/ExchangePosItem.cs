@@ -58,6 +58,7 @@ namespace Tieline
             OneNum.InitY = intitY;
             TieLieMgr.Instance.SetNumPos(OneNum.InitX, OneNum.InitY, OneNum);
             TieLieMgr.Instance.SetNumPos(TwoNum.InitX, TwoNum.InitY, TwoNum);
+            TieLieMgr.Instance.Save();
 
             OneNum.ExChangePos(twoposition, delegate ()
             {

@@ -854,6 +854,7 @@ namespace Tieline
                         NumItemArray[i][k].InitY = k;
                     }
                 }
+                Save();
             });
         }
 
