@@ -100,6 +100,8 @@ public class UIFailView : UIInstance
     private void SetItemImage()
     {
         GameType gameType = GameController.Instance.GameTypeMgr.GetCurGameType();
+        UIUtility.Setactive(_bind.HammerBtn.gameObject, gameType != GameType.hexagon);
+        UIUtility.Setactive(_bind.ExchangBtn.gameObject, gameType != GameType.hexagon);
         if (gameType == GameType.card)
         {
             UIUtility.Setactive(_bind.ItemImageOne.gameObject, true);
@@ -126,7 +128,7 @@ public class UIFailView : UIInstance
             UIUtility.SetSprite(_bind.ItemImageOne, EImagePath.icon, "Btn_hammer");
             UIUtility.SetSprite(_bind.ItemImageTwo, EImagePath.icon, "Btn_Bomb");
         }else if (gameType == GameType.hexagon) {
-            // Hexagon offers no items here, so both images and the description are hidden.
+            // Hexagon offers no items here, so its buttons (above), images and description are hidden.
             UIUtility.Setactive(_bind.ItemImageOne.gameObject, false);
             UIUtility.Setactive(_bind.ItemImageTwo.gameObject, false);
             UIUtility.Setactive(_bind.ItemDes, false);
