@@ -102,6 +102,7 @@ public class UIFailView : UIInstance
         GameType gameType = GameController.Instance.GameTypeMgr.GetCurGameType();
         UIUtility.Setactive(_bind.HammerBtn.gameObject, gameType != GameType.hexagon);
         UIUtility.Setactive(_bind.ExchangBtn.gameObject, gameType != GameType.hexagon);
+        UIUtility.Setactive(_bind.ItemDes, gameType != GameType.hexagon);
         if (gameType == GameType.card)
         {
             UIUtility.Setactive(_bind.ItemImageOne.gameObject, true);
