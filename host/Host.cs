@@ -1,3 +1,4 @@
+// The start (host/), doing the engine's part: the player loop at 60 frames a second and the typed commands. Not the engine.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

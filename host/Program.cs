@@ -1,3 +1,4 @@
+// The start (host/), doing the engine's part: the program that builds the scene and feeds it standard input. Not the engine.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;

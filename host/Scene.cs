@@ -1,3 +1,4 @@
+// The start (host/), doing the engine's part: the objects that the game's Unity scene holds. Not the engine.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -141,20 +141,20 @@ public class TieLieController
             ObscuredPrefs.SetInt(TieLieTagetNumkey, _tieLieTagetNum);
             Tieline.UITielineMainView.Instance.UpdateTagetNum();
 
-        if (GetDiomand(index) > 0)
-        {
-            UIResultView.Show(Tieline.UITielineMainView.Instance, UnLocknewGame, index);
-        }
-        else
-        {
-            var unlockSorceIndex = GameController.Instance.GameTypeMgr.CurUnlockSorceIndex();
-            var gameType = GameController.Instance.GameTypeMgr.GetCurGameType();
-            var nextType = GameController.Instance.GameTypeMgr.GetLeveCustomConfig(gameType).Next;
-            if (index >= unlockSorceIndex && GameController.Instance.GameTypeMgr.TryUnlockgame(nextType))
+            if (GetDiomand(index) > 0)
             {
-                UINewModelView.Show(Tieline.UITielineMainView.Instance);
+                UIResultView.Show(Tieline.UITielineMainView.Instance, UnLocknewGame, index);
             }
-        }
+            else
+            {
+                var unlockSorceIndex = GameController.Instance.GameTypeMgr.CurUnlockSorceIndex();
+                var gameType = GameController.Instance.GameTypeMgr.GetCurGameType();
+                var nextType = GameController.Instance.GameTypeMgr.GetLeveCustomConfig(gameType).Next;
+                if (index >= unlockSorceIndex && GameController.Instance.GameTypeMgr.TryUnlockgame(nextType))
+                {
+                    UINewModelView.Show(Tieline.UITielineMainView.Instance);
+                }
+            }
         }
     }
 

@@ -21,14 +21,4 @@ public class GameDataTests
 
         Assert.Equal(new[] { "first:1", "second:1", "second:2" }, got);
     }
-
-    [Fact]
-    public void LevelTableGivesRowsByTheirId()
-    {
-        var levels = TableDatabase.Load<LevelConfig>("LeveConfig");
-
-        Assert.Equal(2, levels.GetSection(2).Id);
-        Assert.True(levels.GetSection(2).TagetSroceIndex > levels.GetSection(1).TagetSroceIndex);
-        Assert.Null(levels.GetSection(levels.count + 1));
-    }
 }

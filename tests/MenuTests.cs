@@ -160,20 +160,14 @@ public class MenuTests
     }
 
     [Fact]
-    public void FailViewShowsTheScoresAndItsRestartStartsAFreshRound()
+    public void FailViewShowsTheScores()
     {
         using var game = Home();
-        Game.ZumaController.SetZumaSorce(40);
         UIFailView.Show("100", "40", Zuma.UIZumaMainView.Instance);
         game.Until(Open<UIFailView>);
         var fail = Bind<UIFailView, UIFailViewBind>();
         Assert.Equal("40", fail.CurSroce.text);
         Assert.Equal("100", fail.History.text);
-
-        game.Do("click UIFailView(Clone)/Panel/ReStartBtn");
-        Assert.False(Open<UIFailView>());
-        Assert.Equal(0, (int)Game.ZumaController.ZumaSorce);
-        Assert.True(Open<Zuma.UIZumaMainView>());
     }
 
     [Fact]

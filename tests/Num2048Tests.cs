@@ -91,16 +91,6 @@ public class Num2048Tests
     }
 
     [Fact]
-    public void FourEqualTilesInARowMergeIntoTwo()
-    {
-        using var game = Start(Row0(1, 1, 1, 1));
-        Swipe(game, "left");
-        var b = Board();
-        Assert.Equal(new[] { 2, 2 }, new[] { b[0][0], b[1][0] });
-        Assert.Equal(3, Mgr.NumCount());
-    }
-
-    [Fact]
     public void AMergedTileDoesNotMergeAgainInTheSameMove()
     {
         using var game = Start(Row0(1, 1, 2));

@@ -223,7 +223,8 @@ public class TielineTests
 
         Assert.Equal(0L, Score);
         Assert.Equal(4, (int)GameController.Instance.TieLieController.TieLieTagetNum);
-        Assert.False(TieLieMgr.Instance.CheckIsFail() && Enumerable.Range(0, 25).All(i => At(i % 5, i / 5) == Dead[i / 5][i % 5]));
+        Assert.False(TieLieMgr.Instance.CheckIsFail());
+        Assert.Contains(Enumerable.Range(0, 25), i => At(i % 5, i / 5) != Dead[i / 5][i % 5]);
     }
 
     [Fact]

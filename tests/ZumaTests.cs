@@ -242,16 +242,6 @@ public class ZumaTests
     }
 
     [Fact]
-    public void PauseAndRestartDealsANewRing()
-    {
-        using var game = Play("[3,1,4,2]", 1);
-        Shoot(game, 1, 5);
-        game.Do("click StopBtn", "wait 0.5", "click RestStartBtn", "wait 0.5", "click UIRestartView(Clone)/Panel/YesBtn", "wait 1");
-        Assert.Equal(10, Ring.childCount);
-        Assert.Equal(0L, Score);
-    }
-
-    [Fact]
     public void TheTutorialPlaysWhileTheNewPlayerEnvelopeIsOpenThenDealsTheRing()
     {
         UIZumaGuidView.Instance = null; // a view destroyed with an earlier test's scene

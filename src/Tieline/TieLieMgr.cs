@@ -864,14 +864,14 @@ namespace Tieline
         /// <param name="x"></param>
         /// <param name="y"></param>
         /// <param name="tielieNum"></param>
-        public void SetNumPos(int x, int y)
-        {
-            SetNumPos(x, y, null);
-        }
         public void SetNumPos(int x, int y, TielieNum tielieNum)
         {
             NumIndexArray[x][y] = tielieNum == null ? 0 : tielieNum.NumIndex;
             NumItemArray[x][y] = tielieNum;
+        }
+        public void SetNumPos(int x, int y)
+        {
+            SetNumPos(x, y, null);
         }
 
         /// <summary>

@@ -76,5 +76,5 @@ namespace CodeStage.AntiCheat.Detectors
 namespace CodeStage.AntiCheat.Common
 {
     // src/ only imports this namespace; the type keeps it in existence.
-    public static class ACTkConstants { }
+    public static class NamespaceHolder { }
 }

@@ -55,7 +55,7 @@ namespace DG.Tweening
                 (s, _, f) => f >= 1 ? s : s + Vector3.one * (strength * (1 - f) * MathF.Sin(f * vibrato * MathF.PI))).SetEase(Ease.Linear);
     }
 
-    public static class DOTweenModuleUI
+    public static class UIShortcuts
     {
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOAnchorPos3D(this RectTransform t, Vector3 endValue, float duration)
             => ShortcutExtensions.V3(t, () => t.anchoredPosition3D, v => t.anchoredPosition3D = v, endValue, duration, false);
@@ -70,7 +70,7 @@ namespace DG.Tweening
             => new TweenerCore<float, float, FloatOptions>(g, () => g.alpha, a => g.alpha = a, endValue, duration, (a, b, f) => a + (b - a) * f);
     }
 
-    public static class DOTweenModuleSprite
+    public static class SpriteShortcuts
     {
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this SpriteRenderer r, float endValue, float duration)
             => new TweenerCore<Color, Color, ColorOptions>(r, () => r.color, c => { var k = r.color; k.a = c.a; r.color = k; }, new Color(0, 0, 0, endValue), duration, Color.LerpUnclamped);

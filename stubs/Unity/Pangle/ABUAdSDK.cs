@@ -17,8 +17,8 @@ namespace ByteDance.Union
 
     public static class ABUConstantHelper
     {
-        public const string ABUShowExtroInfoKeySceneType = "ritSceneType";
-        public const string ABUShowExtroInfoKeySceneDescription = "ritSceneDescribe";
+        public const string ABUShowExtroInfoKeySceneType = "scene type";
+        public const string ABUShowExtroInfoKeySceneDescription = "scene description";
     }
 
     public static class Log
@@ -28,7 +28,7 @@ namespace ByteDance.Union
 
     public static class ABUAdSDK
     {
-        public static AndroidJavaObject GetAdManager() => new AndroidJavaObject("com.bytedance.msdk.api.TTAdManager");
+        public static AndroidJavaObject GetAdManager() => new AndroidJavaObject("StandInAdManager");
     }
 
     public sealed class ABUAdUnit

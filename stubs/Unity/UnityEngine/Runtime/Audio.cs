@@ -9,7 +9,7 @@ namespace UnityEngine
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
         [SerializeField] bool m_Loop, m_PlayOnAwake = true;
-        [NonSerialized] float m_Start = -1f, m_PausedAt = -1f, m_OneShotEnd = -1f;
+        [NonSerialized] float m_Start = -1f, m_PausedAt = -1f;
         [NonSerialized] bool m_WasLive;
 
         AudioSource() { Activation.Register(this); }
@@ -36,15 +36,13 @@ namespace UnityEngine
             {
                 Activation.Sync(this);
                 if (!isActiveAndEnabled) return false;
-                if (m_OneShotEnd > Now) return true;
                 if (m_Start < 0 || m_PausedAt >= 0 || m_Clip == null) return false;
                 return m_Loop || Elapsed < Length;
             }
         }
 
         public void Play() { Activation.Sync(this); if (m_Clip == null) return; m_Start = StartNow; m_PausedAt = -1f; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) m_OneShotEnd = Math.Max(m_OneShotEnd, Now + clip.length); }
-        public void Stop() { m_Start = -1f; m_PausedAt = -1f; m_OneShotEnd = -1f; }
+        public void Stop() { m_Start = -1f; m_PausedAt = -1f; }
         public void Pause() { if (m_Start >= 0 && m_PausedAt < 0) m_PausedAt = Now; }
     }
 }
