@@ -233,12 +233,12 @@ void CreatCircle(bool isGuid) {
         }
 
         /// <summary>
-        /// Back in Zuma with the guide unfinished (its view closed with the Zuma view): the guide
-        /// starts again as at the start.
+        /// Back in Zuma with the guide begun and unfinished (its view closed with the Zuma view):
+        /// the guide starts again as at the start.
         /// </summary>
         void OnEnable()
         {
-            if (_obj != null && !GameController.Instance.ZumaController.ZumaGuideMgr.IsZumaGuid)
+            if (_obj != null && ZumaGuideMgr.isNewPlayer && !GameController.Instance.ZumaController.ZumaGuideMgr.IsZumaGuid)
             {
                 SingBase<NetMgr>.Instance.GameToPost(JieKouEnum.首页数据, shouyeOK, shouyeFail);
             }
