@@ -118,9 +118,8 @@ public class UIFailView : UIInstance
             UIUtility.SetSprite(_bind.ItemImageTwo, EImagePath.icon, "Btn_exchange");
         }
         else if (gameType == GameType.zuma) {
-            // In zuma only ItemImageOne is activated; ItemImageTwo gets a sprite but keeps
-            // whatever active state it had.
             UIUtility.Setactive(_bind.ItemImageOne.gameObject, true);
+            UIUtility.Setactive(_bind.ItemImageTwo.gameObject, true);
             UIUtility.SetSprite(_bind.ItemImageOne, EImagePath.icon, "Btn_Bomb");
             UIUtility.SetSprite(_bind.ItemImageTwo, EImagePath.icon, "Btn_Backup");
         } else if (gameType == GameType.tetris) {

@@ -358,7 +358,7 @@ public static class UIMgr
         RegisterUI<UIXsHBDiolog>("Moneys/UIXsHBDiolog.prefab",UILayer.Dialog,UILoadType.Single,noTouch:false,gameType:GameType.zuma);
         RegisterUI<UIggWait>("Moneys/UIggWait.prefab",UILayer.Dialog,UILoadType.Single,noTouch:false,gameType:GameType.zuma);
         RegisterUI<UIteaching>("Moneys/UIteaching.prefab",UILayer.Tips,UILoadType.Single,noTouch:false,gameType:GameType.zuma);
-        RegisterUI<UItousu>("Moneys/UItousu.prefab",UILayer.Tips,UILoadType.Single,noTouch:false,gameType:GameType.zuma);
+        RegisterUI<UItousu>("Moneys/UItousu.prefab",UILayer.Dialog,UILoadType.Single,noTouch:false,gameType:GameType.zuma);
         //--2048Hexagon
         RegisterUI<hexagon.UI2048HexagonMainView>("hexagon/UI2048HexagonMainView.prefab", UILayer.Main, UILoadType.Single, noTouch:false, gameType: GameType.hexagon);
         RegisterUI<hexagon.UIHexagonCombView>("hexagon/UIHexagonCombView.prefab", UILayer.Dialog, UILoadType.Single, noTouch:false, gameType: GameType.hexagon);

@@ -180,6 +180,7 @@ public class HubTests
     {
         using var game = new GameFixture().ToHome();
         var form = ComplaintForm(game);
+        var back = form.closeBtn.transform.position;
         game.Do("click submitBtn");
         Assert.True(Showing("请输入内容"));
         Assert.True(Open<UItousu>());
@@ -195,8 +196,9 @@ public class HubTests
         game.Until(() => Showing("提交成功"));
         Assert.False(Open<UItousu>());
 
-        // Reopened, it lists the reasons alone: the rows of the last form went with it.
+        // Reopened, it lists the reasons alone: the rows of the last form went with it. The three tips left it in place.
         ComplaintForm(game);
+        Assert.Equal(back, form.closeBtn.transform.position);
     }
 
     [Fact]

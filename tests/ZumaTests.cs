@@ -13,6 +13,7 @@ using Zuma;
 public class ZumaTests
 {
     const string Full = "[1,2,1,2,1,2,1,2,1,2,1,2,1,2,1,2,1,2,3]";
+    const string Lost = "[1,2,1,2,1,2,1,2,1,2,1,2,1,2,1,2,1,2,3,4]";
 
     static GameFixture Play(string ring, int main, int target = 12, string items = null, int diamonds = 0)
     {
@@ -20,6 +21,7 @@ public class ZumaTests
         // The new-player envelope is already taken and the tutorial done, so the saved ring opens.
         game.Server.State.Answer("/api/v79.task/collectHb");
         ObscuredPrefs.SetBool("ZumaGuidKey", true);
+        PlayerPrefs.SetString("hexagonIsCompletedGuid", "true");
         ObscuredPrefs.SetString("BallIndexListKey", ring);
         ObscuredPrefs.SetInt("MainIndexkey", main);
         ObscuredPrefs.SetInt("ZumaTagetNumkey", target);
@@ -230,8 +232,24 @@ public class ZumaTests
     [Fact]
     public void RestartFromTheFailViewDealsANewRing()
     {
-        using var game = Play(Full, 4, target: 7);
-        Lose(game);
+        // Quit at the fail view: started again, the fail view opens at once, and its undo has no shot to take back.
+        using var game = Play(Lost, 4, target: 7);
+        game.Until(() => Active<UIFailView>());
+        game.Do("click ExchangBtn", "wait 0.5");
+        Assert.Equal((20, 3), (Ring.childCount, Count(ItemType.WithdrawItem)));
+
+        // A hexagon fail in between leaves the Zuma fail view its undo icon.
+        ObscuredPrefs.SetString("numStrDatekey", "[[1,2,1,2],[2,3,4,3,1],[1,4,1,2,4,2],[2,3,2,3,1,3,1],[1,4,1,2,4,2],[2,3,4,1,3],[1,2,3,0]]");
+        ObscuredPrefs.SetString("creatNumDateKey", "[2]");
+        game.Do("click HomeBtn", "wait 1");
+        GameController.Instance.GameTypeMgr.TryUnlockgame(GameType.hexagon);
+        GameController.Instance.GameTypeMgr.SetCurGameType(GameType.hexagon);
+        GameController.Instance.GameTypeMgr.StartGame(null);
+        game.Do("wait 2", "drag 360 400 516 393");
+        game.Until(() => Active<UIFailView>());
+        game.Do("click HomeBtn", "wait 1", "tap 195 880");
+        game.Until(() => Active<UIFailView>());
+        Assert.True(GameFixture.Find<UIFailViewBind>().ItemImageTwo.gameObject.activeInHierarchy);
 
         game.Do("click ReStartBtn", "wait 1");
 

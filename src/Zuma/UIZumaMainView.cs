@@ -668,7 +668,11 @@ namespace Zuma
             else
             {
                 // Any other item (the fail view asks for the undo) is spent as itself, or bought as
-                // a bomb is.
+                // a bomb is. Nothing is spent or sold without a shot to undo.
+                if (!ZumaMgr.Instance.HasWithdrawShot())
+                {
+                    return false;
+                }
                 if (GameController.Instance.ZumaController.ItemZumaMgr.TryUserItem(itemType))
                 {
                     return true;

@@ -1243,6 +1243,13 @@ void CreatCircle(bool isGuid) {
             return true;
         }
         /// <summary>
+        /// Whether the last shot is kept to undo (IsCanWithdraItem's snapshot check). The fail view's undo takes back
+        /// the shot that filled the ring while IsMove is still set, which IsCanWithdraItem refuses.
+        /// </summary>
+        public bool HasWithdrawShot() {
+            return _LastballIndexList.Count != 0 && _LastMainBallIndex != 0;
+        }
+        /// <summary>
         /// 是否有炸弹球
         /// </summary>
         /// <returns></returns>

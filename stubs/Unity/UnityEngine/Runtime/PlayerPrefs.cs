@@ -51,7 +51,9 @@ namespace UnityEngine
             lock (s_Lock)
             {
                 var d = Data;
-                File.WriteAllText(s_File, JsonSerializer.Serialize(d, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
+                // Written beside the file and moved over it, so a killed process leaves the last whole save.
+                File.WriteAllText(s_File + ".tmp", JsonSerializer.Serialize(d, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
+                File.Move(s_File + ".tmp", s_File, true);
             }
         }
     }
