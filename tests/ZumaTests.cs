@@ -239,13 +239,13 @@ public class ZumaTests
         Assert.Equal((20, 3), (Ring.childCount, Count(ItemType.WithdrawItem)));
 
         // A hexagon fail in between leaves the Zuma fail view its undo icon.
-        ObscuredPrefs.SetString("numStrDatekey", "[[1,2,1,2],[2,3,4,3,1],[1,4,1,2,4,2],[2,3,2,3,1,3,1],[1,4,1,2,4,2],[2,3,4,1,3],[1,2,3,0]]");
+        ObscuredPrefs.SetString("numStrDatekey", HexagonTests.Full);
         ObscuredPrefs.SetString("creatNumDateKey", "[2]");
         game.Do("click HomeBtn", "wait 1");
         GameController.Instance.GameTypeMgr.TryUnlockgame(GameType.hexagon);
         GameController.Instance.GameTypeMgr.SetCurGameType(GameType.hexagon);
         GameController.Instance.GameTypeMgr.StartGame(null);
-        game.Do("wait 2", "drag 360 400 516 393");
+        game.Do("wait 2", HexagonTests.Point(6, 3));
         game.Until(() => Active<UIFailView>());
         game.Do("click HomeBtn", "wait 1", "tap 195 880");
         game.Until(() => Active<UIFailView>());
