@@ -28,6 +28,7 @@ public class AndroidCallBack : MonoBehaviour, IMsgSender
         {
             AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayerActivity");
             ajc.CallStatic("GetUnityCall");
+            ajc.Dispose();
         }
 
     }

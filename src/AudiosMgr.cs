@@ -283,10 +283,10 @@ public class AudiosMgr : MonoBehaviour
     {
         var path = FindSoundName(name);
         // A source that already has a clip is replayed without loading again, and every effect
-        // source's volume is reset from the setting.
+        // source's volume is reset from the setting; open and close share a source, so they load.
         if (audioSource.clip != null)
         {
-            if (path != "open" || path != "close")
+            if (name != SoundName.open && name != SoundName.close)
             {
                 audioSource.Play();
                 SetSoundVoice(GameController.Instance.SetMgr.IsSound() ? 1 : 0);

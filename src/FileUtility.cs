@@ -112,7 +112,7 @@ public static class FileUtility
         FileStream fs;
         try
         {
-            fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Write);
+            fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         }
         catch (Exception)
         {

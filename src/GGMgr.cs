@@ -649,6 +649,8 @@ public class GGMgr : SingBase<GGMgr>, IMsgReceiver, IMsgSender
         public void OnAdShowFailed(int errcode, String errorMsg)
         {
             Debug.Log($"<Unity Log>...OnAdShowFailed Errcode:{errcode}, errMsg:{errorMsg}");
+            UIggWait.Close();
+            SingBase<GGMgr>.Instance.StartCoroutine(SingBase<GGMgr>.Instance.CanQuanPing());
         }
     }
 
@@ -914,6 +916,8 @@ public class GGMgr : SingBase<GGMgr>, IMsgReceiver, IMsgSender
             String errorMsg = "OnFullScreenError-- code : " + code + "--message : " + message;
             Debug.LogError("<Unity Log>..." + errorMsg);
             ToastManager.Instance.ShowToast(errorMsg);
+            gg.LoadSuccess = false;
+            gg.isLoading = false;
         }
 
         /// <summary>

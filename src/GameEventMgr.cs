@@ -243,16 +243,17 @@ public class GameEventMgr : MonoBehaviour,IMsgReceiver, IMsgSender
     //关闭banner广告
     void CloseBannerAD(object[] param)
     {
-        // Calls into the Android plugin. A new Java class handle is created on every call and
-        // never disposed.
+        // Calls into the Android plugin through a Java class handle made and disposed on every call.
         AndroidJavaClass javaClass1 = new AndroidJavaClass("com.bytedance.ad.sdk.mediation.AdManager");
         javaClass1.CallStatic("CloseBannerViem");
+        javaClass1.Dispose();
     }
 
     void CloseFeelAD(object[] param)
     {
         AndroidJavaClass javaClass1 = new AndroidJavaClass("com.bytedance.ad.sdk.mediation.FeedAdManager");
         javaClass1.CallStatic("ClosefeedADViem");
+        javaClass1.Dispose();
     }
 
     //老手红包

@@ -12,7 +12,7 @@ public abstract class Nbase<T> where T : IRoot, new()
     public virtual void DoJsonOnCode(string json)
     {
          
-        root = JsonMapper.ToObject<T>(json);
+        root = JsonMapper.ToObject<T>(json) ?? new T(); // an empty reply (failed request) counts as an error
         if (root.code != 1)
         {
             UnityEngine.Debug.LogError("错误:" + root.msg+" "+typeof(T));

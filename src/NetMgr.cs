@@ -127,11 +127,12 @@ public class NetMgr : SingBase<NetMgr>, IMsgReceiver
     string FailMsg { get; set; }
 
     /// <summary>
-    /// Runs the startup sequence; ProcedureOK only turns false through InitPostfailCallBack, so it
-    /// reports failures sent on the 返回值错误 message, not network errors from these Posts.
+    /// Runs the startup sequence; ProcedureOK only turns false through InitPostfailCallBack, on the
+    /// 返回值错误 message that a handler sends for an error code or for the empty reply of a failed Post.
     /// </summary>
     public IEnumerator Init()
     {
+        ProcedureOK = true;
 
         //添加返回错误信息的回调
         CMsgDispatcher.AddMessageHandler(this, ECustomMessageType.返回值错误, InitPostfailCallBack);

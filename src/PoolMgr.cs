@@ -47,8 +47,8 @@ public class PoolMgr : SingBase<PoolMgr>
     //初始化指定类型对象池
     public void InitPool(PoolType poolType, GameObject prefab, int count = 20)
     {
-        // The root node is created lazily. After ClearAll destroys it, Unity's null check reads
-        // true, so the next InitPool builds a new root.
+        // The root node is created lazily. ClearAll drops it, so the next InitPool builds a new
+        // root even in the same frame.
         if (_poolTotal == null)
         {
             _poolTotal = new GameObject("PoolMgr").transform;
@@ -204,7 +204,7 @@ public class PoolMgr : SingBase<PoolMgr>
 
                 // The retry goes back through GetPoolObj, so a ball request re-enters _lock. C#
                 // lock is re-entrant on the same thread.
-                return GetPoolObj(poolType);
+                return GetPoolObj(poolType, value);
             }
             else
             {
@@ -288,6 +288,7 @@ public class PoolMgr : SingBase<PoolMgr>
             if (_poolTotal != null)
             {
                 Object.Destroy(_poolTotal.gameObject);
+                _poolTotal = null;
             }
             _pathDic.Clear();
         }

@@ -56,9 +56,8 @@ public static class StatesGame
         var random = new System.Random();
         for (int i = collection.Count - 1; i > 0; i--)
         {
-            // Next(i) returns a value below i, so an item never stays in its own slot. This is
-            // Sattolo's shuffle, which gives only single-cycle orders and not a uniform shuffle.
-            int j = random.Next(i);
+            // Next(i + 1) may return i itself, so every order is equally likely (Fisher-Yates).
+            int j = random.Next(i + 1);
             T temp = collection[j];
             collection[j] = collection[i];
             collection[i] = temp;

@@ -15,9 +15,11 @@ public class TipsMgr : SingBase<TipsMgr>
     private GameObject _prefab;
     public void Init()
     {
-        // The canvas, parent node and pool are set only inside this callback.
+        // The canvas, parent node and pool are set only inside this callback, a frame later; a
+        // second load's callback finds them set and leaves them.
         ResourcesDatabase.Load("ui/prefabs/uiTipView.prefab",(obj) =>
         {
+            if (_tipsBase != null) return; // an earlier load has set them up
             _prefab = obj as GameObject;
             _tipsCanvas = GameController.Instance.UiMgrBind.Tips.GetComponent<Canvas>();
             // Tips draw above canvases with a lower sorting order.
@@ -53,6 +55,7 @@ public class TipsMgr : SingBase<TipsMgr>
         if (_tipsCanvas == null) //第一次需要初始化
         {
             Init();
+            return; // a tip asked for before the prefab has loaded is not shown
         }
 
         var index = 0;

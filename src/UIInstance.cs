@@ -184,9 +184,9 @@ public abstract class UIInstance : MonoBehaviour
                 _showAniSequence.Kill();
 
             _showAniSequence = DOTween.Sequence();
-            // Pops to 1.2 and back to 1 over 0.4 s in total. The z scale is set to 0 both times.
-            _showAniSequence.Append(transform.DOScale(new Vector3(1.2f, 1.2f, 0f), 0.2f));
-            _showAniSequence.Append(transform.DOScale(new Vector3(1f, 1f, 0f), 0.2f));
+            // Pops to 1.2 and back to 1 over 0.4 s in total. The z scale stays 1.
+            _showAniSequence.Append(transform.DOScale(new Vector3(1.2f, 1.2f, 1f), 0.2f));
+            _showAniSequence.Append(transform.DOScale(new Vector3(1f, 1f, 1f), 0.2f));
         }
     }
 

@@ -147,7 +147,7 @@ public static class Utility
     public static Vector2 WorldToCanvasPos(Canvas canvas, Vector3 world)
     {
         Vector2 vector;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, world, canvas.GetComponent<Camera>(), out vector); 
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, RectTransformUtility.WorldToScreenPoint(canvas.worldCamera, world), canvas.worldCamera, out vector); 
         return vector;
     }
 
@@ -459,10 +459,9 @@ public static class Utility
     public static string Encryption(string Original)
     {
         /* 加密 */
-        System.Security.Cryptography.CspParameters csp = new System.Security.Cryptography.CspParameters();
-        csp.KeyContainerName = Key;
-        using (System.Security.Cryptography.RSACryptoServiceProvider RSA = new System.Security.Cryptography.RSACryptoServiceProvider(csp))
+        using (System.Security.Cryptography.RSACryptoServiceProvider RSA = new System.Security.Cryptography.RSACryptoServiceProvider())
         {
+            RSA.ImportFromPem(Key);
             byte[] buffer = System.Text.Encoding.Default.GetBytes(Original);
             return Convert.ToBase64String(RSA.Encrypt(buffer, false));
         }

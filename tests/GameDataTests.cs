@@ -21,4 +21,25 @@ public class GameDataTests
 
         Assert.Equal(new[] { "first:1", "second:1", "second:2" }, got);
     }
+
+    [Fact]
+    public void SortRandomGivesEveryOrder()
+    {
+        var orders = new HashSet<string>();
+        for (int i = 0; i < 300; i++) orders.Add(string.Join("", new List<int> { 0, 1, 2 }.SortRandom()));
+        Assert.Equal(6, orders.Count);
+    }
+
+    [Fact]
+    public void PoolBuiltAgainInTheFrameOfClearAllSurvivesAndHandsOutAnInactiveObjectWhenItGrows()
+    {
+        using var game = new GameFixture(buildScene: false);
+        var prefab = new UnityEngine.GameObject("item");
+        PoolMgr.Instance.InitPool(PoolType.Tips, prefab, 1);
+        PoolMgr.Instance.ClearAll();
+        PoolMgr.Instance.InitPool(PoolType.Tips, prefab, 1);
+        game.Host.Step();
+
+        Assert.False(PoolMgr.Instance.GetPoolObj(PoolType.Tips, false).activeSelf);
+    }
 }

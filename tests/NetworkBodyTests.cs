@@ -12,4 +12,10 @@ public class NetworkBodyTests
 
         Assert.Equal(3 * 256, encrypted.Length);
     }
+
+    [Fact]
+    public void EncryptionUsesTheGamesPublicKey()
+    {
+        Assert.Equal(256, Convert.FromBase64String(Utility.Encryption("x")).Length);
+    }
 }

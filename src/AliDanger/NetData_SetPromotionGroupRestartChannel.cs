@@ -5,6 +5,7 @@ namespace AliDanger
         public override void DoJsonOnCode(string json)
         {
             base.DoJsonOnCode(json);
+            if (root.code != 1) return;
             // A status of 0 flags the account. This handler only ever sets DangerPhone to true and
             // never clears it.
             if (root.data.status == 0)

@@ -12,6 +12,7 @@ namespace N_GetGGcode
         public override void DoJsonOnCode(string json)
         {
             base.DoJsonOnCode(json);
+            if (this.root.code != 1) return;
             foreach (var item in this.root.data.csj_ad_list)
             {
                 // A non-empty high_code takes priority. When high_code is empty, the plain code is

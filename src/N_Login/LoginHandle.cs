@@ -17,6 +17,7 @@ namespace N_Login
             Debug.LogError(json);
             // Fills root; every read below depends on it.
             base.DoJsonOnCode(json);
+            if (this.root.code != 1) return;
             Debug.Log("登录服务器成功");
             // user_info, invitation_config and cqg_config are dereferenced with no null check, so
             // a missing section throws partway through and leaves the earlier fields set and the

@@ -12,7 +12,8 @@ namespace N_Privacy
         public override void DoJsonOnCode(string json)
         {
             base.DoJsonOnCode(json);
-            // Both texts go straight into global state, so a missing data object throws here.
+            // Any other code leaves root empty (no data), so nothing is read.
+            if (this.root.code != 1) return;
             StatesGame.privacy = this.root.data.privacy;
             StatesGame.agreement = this.root.data.agreement;
         }
