@@ -57,6 +57,7 @@ public class UIFlyHongbaoDiolog : UIInstance,IMsgSender
     public override void OnClose()
     {
         base.OnClose();
+        fly2?.Kill();
     }
 
     private void MyPingPong(float from, float to)
@@ -69,6 +70,7 @@ public class UIFlyHongbaoDiolog : UIInstance,IMsgSender
 
     private void ToDestroy()
     {
+        fly2?.Kill();
         Destroy(gameObject);
     }
 }

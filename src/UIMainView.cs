@@ -139,6 +139,7 @@ public class UIMainView : UIInstance
                 var k = i;
                 ResourcesDatabase.Load("ui/prefabs/UiGameView.prefab",(obj) =>
                 {
+                    if (_games.ContainsKey(gamekeys[k])) return; // an earlier show's load added it
                     var g = Instantiate(obj) as GameObject;
                     g.transform.SetParent(_bind.GameTranform);
                     g.transform.localScale = Vector3.one;

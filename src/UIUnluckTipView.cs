@@ -36,7 +36,7 @@ public class UIUnluckTipView : UIInstance
 
     public static void Close()
     {
-        Close();
+        Close<UIUnluckTipView>();
     }
 
     //弹窗界面初始化

@@ -49,7 +49,7 @@ public class UIUseItemView : UIInstance
 
     public static void Close()
     {
-        Close();
+        Close<UIUseItemView>();
     }
 
     //弹窗界面初始化
@@ -183,17 +183,23 @@ public class UIUseItemView : UIInstance
     {
         _bind.Des_2.text = _desEx_3;
     }
+    private Sequence seq;
     /// <summary>
     /// Des_2 waits 0.5 s, fades out over 0.5 s, then back in over 0.1 s. onComplete starts the
-    /// sequence again, so the hint keeps blinking.
+    /// sequence again, so the hint keeps blinking until the view is destroyed.
     /// </summary>
     private void PlayAni()
     {
-        Sequence seq = DOTween.Sequence();
+        seq = DOTween.Sequence();
         seq.Append(_bind.Des_2.DOFade(0f, 0.5f));
         seq.Insert(0.5f, _bind.Des_2.DOFade(1f, 0.1f));
         seq.SetDelay(0.5f);
         seq.onComplete = PlayAni;
+    }
+
+    protected override void Destroy()
+    {
+        seq?.Kill();
     }
 
     private void OnClseBtn()

@@ -52,6 +52,8 @@ public class UIXsHBDiolog : UIInstance,IMsgSender
 
     void CompleteSpine1(Spine.TrackEntry x)
     {
+        // Only the first animation's end starts the loop; the loop's own ends must not restart it.
+        _bind.mySpine.AnimationState.Complete -= CompleteSpine1;
         _bind.mySpine.AnimationState.SetAnimation(0, "dile", true);
 
         FingerClickAni();

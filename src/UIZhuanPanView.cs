@@ -99,6 +99,7 @@ public class UIZhuanPanView : UIInstance, IMsgSender, IMsgReceiver
             CanChou = false;
             System.Action act = () =>
             {
+                CanChou = false;
                 bd<int, int> data = new bd<int, int>(StatesGame.id,0);
                 NetMgr.Instance.GameToPost<bd<int, int>>(data,JieKouEnum.转盘抽奖接口, ZhuanOK, ZhuanFail);
             };
@@ -110,6 +111,8 @@ public class UIZhuanPanView : UIInstance, IMsgSender, IMsgReceiver
             }
             else
             {
+                // Stays drawable until the video rewards, so an unfinished video does not lock it.
+                CanChou = true;
                 CMsgDispatcher.DispatchMessage(this, ECustomMessageType.显示广告, GGname.激励视频, act);
             }
            

@@ -23,7 +23,7 @@ public class UIsetView : UIInstance
 
     public static void Close()
     {
-        Close();
+        Close<UIsetView>();
     }
 
     //弹窗界面初始化

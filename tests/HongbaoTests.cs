@@ -48,6 +48,11 @@ public class HongbaoTests
         game.Until(() => GameFixture.Shown("Finger2"));
         game.Do("tap 360 640");
         game.Until(Open<UIXsHBDiolog>);
+        // The idle animation loops on, not restarted at each of its ends.
+        float looped = 0;
+        GameFixture.Find<UIXsHBDiologBind>().mySpine.AnimationState.Complete += e => looped = e.TrackTime;
+        game.Do("wait 4");
+        Assert.True(looped > 2, looped.ToString());
         game.Do("click UIXsHBDiolog(Clone)/getBtn");
         Assert.Equal(3000, Collect(game));
         game.Until(Open<UIteaching>);
