@@ -141,14 +141,51 @@ public class ZumaTests
     }
 
     [Fact]
+    public void UndoAfterMergesPutsTheRecreatedBallsInTheirSlots()
+    {
+        using var game = Play("[2,1,4,5]", 1);
+        Shoot(game, 1, 5);
+        Assert.Equal(new[] { 3, 4, 5 }, Values());
+        game.Do("click WithdrawItemBtn", "wait 1");
+        Assert.Equal(new[] { 2, 1, 4, 5 }, Values());
+
+        // The next shot opens its gap by each ball's place in the ring, so each ball moves to its slot of
+        // the five-ball ring (radius 2 about the centre ball).
+        Shoot(game, 3, 5);
+        Assert.Equal(new[] { 2, 1, 4, 1, 5 }, Values());
+        for (int i = 0; i < 5; i++)
+        {
+            var a = 2 * Mathf.PI * i / 5;
+            Assert.True(Vector3.Distance(Ring.GetChild(i).localPosition, new Vector3(2 * Mathf.Sin(a), 2 * Mathf.Cos(a) + 0.96f)) < 0.01f);
+        }
+    }
+
+    [Fact]
+    public void AfterARestartUndoHasNoShotToTakeBack()
+    {
+        using var game = Play("[1,2,3,4]", 5);
+        Shoot(game, 2, 5, 2);
+        game.Do("click StopBtn", "wait 0.5", "click RestStartBtn", "wait 0.5", "click UIRestartView(Clone)/Panel/YesBtn", "wait 1");
+        Assert.Equal(10, Ring.childCount);
+
+        game.Do("click WithdrawItemBtn", "wait 1");
+
+        Assert.Equal((10, 3), (Ring.childCount, Count(ItemType.WithdrawItem)));
+    }
+
+    [Fact]
     public void BombRemovesTheBallItHitsAndTheGapCloses()
     {
         using var game = Play("[1,2,1,3]", 5);
         game.Do("click BoombBtn");
         Assert.Equal(-1, Centre);
 
-        Shoot(game, 1, 4);
+        Shoot(game, 1, 4, 0.7f);
+        // A shot while the blast's merge check is pending is not taken.
+        var centre = ZumaMgr.Instance.MainBall;
+        Shoot(game, 0, 4);
 
+        Assert.Same(centre, ZumaMgr.Instance.MainBall);
         Assert.Equal(new[] { 2, 3 }, Values());
         Assert.Equal(2, Count(ItemType.BoombItem));
         Assert.Equal("2", UIZumaMainView.Instance._bind.BoomCounttext.text);
@@ -178,6 +215,16 @@ public class ZumaTests
         game.Do("click BoombBtn", "wait 1");
         Assert.Equal(1, Count(ItemType.BoombItem));
         Assert.Equal(4, Centre);
+    }
+
+    [Fact]
+    public void BuyingAUniversalBallCostsItsTwentyDiamonds()
+    {
+        using var game = Play("[1,2,1,3]", 4, items: Items(3, 3, 0), diamonds: 20);
+        Assert.False(Zuma.TryUseItem(ItemType.UniversalBallItem));
+        game.Do("wait 0.5", "click UICommView(Clone)/Panel/YesBtn", "wait 0.5");
+
+        Assert.Equal((1, 0), (Count(ItemType.UniversalBallItem), (int)GameController.Instance.UserDateMgr.Diamond));
     }
 
     [Fact]
@@ -280,6 +327,9 @@ public class ZumaTests
         Assert.Single(Enumerable.Range(0, 10).Select(_ => { game.Host.Step(); return finger.localScale; }).Distinct());
         Assert.Equal(10, Ring.childCount);
         Assert.Equal(0L, Score);
+        // The tutorial's shot is not undone on the dealt ring.
+        game.Do("click WithdrawItemBtn", "wait 1");
+        Assert.Equal((10, 3), (Ring.childCount, Count(ItemType.WithdrawItem)));
         // The merge effect sat on a ball of the tutorial ring; it outlives the rebuild.
         Assert.True(ZumaMgr.Instance.EffectCompand != null);
     }
@@ -298,6 +348,8 @@ public class ZumaTests
 
         game.Do("click UIMainView(Clone)/StartBtn");
         game.Until(() => Active<UIZumaGuidView>() && Ring.childCount == 8);
+        UIZumaMainView.Close();
+        Assert.False(Active<UIZumaMainView>() || Active<UIZumaGuidView>());
     }
 
     [Fact]

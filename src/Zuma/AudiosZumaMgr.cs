@@ -187,6 +187,9 @@ namespace Zuma
             _bomb10Source.volume = vol;
             _bomb11Source.volume = vol;
             _universalSource.volume = vol;
+            _hongbao.volume = vol;
+            _2048.volume = vol;
+            _cunqian.volume = vol;
         }
 
         public void ChangeSoundStatus(SoundName soundName, bool bo)
@@ -268,7 +271,7 @@ namespace Zuma
             
             if (audioSource.clip != null)
             {
-                if (path != "open" || path != "close")
+                if (path != "open" && path != "close")
                 {
                     audioSource.Play();
                     SetSoundVoice(GameController.Instance.SetMgr.IsSound() ? 1 : 0);
@@ -276,7 +279,7 @@ namespace Zuma
                 }
                 
             }
-            // This path is reached only when the source has no clip yet.
+            // This path is reached when the source has no clip yet, or for the open and close sounds.
             ResourcesDatabase.Load(path, (obj) =>
             {
                 audioSource.clip = obj as AudioClip;

@@ -145,7 +145,8 @@ namespace Zuma
             sequence = DOTween.Sequence();
             sequence.Append(_bind.Des.DOFade(0, 0.5f));
             sequence.Join(_bind.Finger.DOFade(0,0.5f));
-            OnClose();
+            // The view closes when the fade has played.
+            sequence.onComplete = OnClose;
         }
 
         public void OverGid()

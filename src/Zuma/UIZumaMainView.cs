@@ -24,8 +24,8 @@ namespace Zuma
 
         private List<GameObject> yuns = new List<GameObject>(3);
         /// <summary>
-        /// The 10 and 20 in these prompts must match the diamond checks in TryUsetItem and the cost
-        /// taken in YesBoombItemAction.
+        /// The 10 and 20 in these prompts must match the diamond checks in TryUsetItem and the costs
+        /// taken in the Yes...ItemAction handlers.
         /// </summary>
         private string boombDesStr = "是否花费10钻石购买一个炸弹道具";
         private string univalDesStr = "是否花费20钻石购买一个万能道具";
@@ -49,7 +49,7 @@ namespace Zuma
         }
         public static void Close()
         {
-            Close();
+            Close<UIZumaMainView>();
         }
 
         AndroidJavaClass AdManager = new AndroidJavaClass("com.bytedance.ad.sdk.mediation.AdManager");
@@ -809,9 +809,18 @@ namespace Zuma
 
         private void YesUniversalBallItemAction()
         {
+            if (GameController.Instance.UserDateMgr.OnTryCostCurrency(20, RewardTpye.Diomand))
+            {
+                GameController.Instance.ZumaController.ItemZumaMgr.AddItem(ItemType.UniversalBallItem, 1);
+                UpdateUniversalBallItemCount();
+                UpdateDimandCount();
+                UIMgr.TryGetInstance<UIFailView>()?.OnClose();
+            }
+        }
+        private void GetUniversalBallItem()
+        {
             GameController.Instance.ZumaController.ItemZumaMgr.AddItem(ItemType.UniversalBallItem, 1);
             UpdateUniversalBallItemCount();
-            UpdateDimandCount();
             UIMgr.TryGetInstance<UIFailView>()?.OnClose();
         }
         private void OnUniversalBallItemBtn()
@@ -824,11 +833,10 @@ namespace Zuma
             {
                 return;
             }
-            // Same flow as bombs. The video reward path reuses the purchase confirmation handler
-            // to grant one universal ball.
+            // Same flow as bombs: the video grants one universal ball.
             if (!GameController.Instance.ZumaController.ItemZumaMgr.TryUserItem(ItemType.UniversalBallItem))
             {
-                Action action = new Action(YesUniversalBallItemAction);
+                Action action = new Action(GetUniversalBallItem);
                 j<int, int> j4 = new j<int, int>(StatesGame.id, (int)JDianEnum.获取万能道具);
                 SingBase<NetMgr>.Instance.GameToPost<j<int, int>>(j4, JieKouEnum.埋点数据接口);
 

@@ -299,6 +299,9 @@ void CreatCircle(bool isGuid) {
 
         void CreatBall() {
             tra.RemoveAllChild();
+            // A shot kept from an earlier ring (the tutorial's) is not one to undo on this ring.
+            _LastballIndexList.Clear();
+            _LastMainBallIndex = 0;
             if (MainBall != null)
             {
                 MainBall.gameObject.Setactive(false);
@@ -577,6 +580,8 @@ void CreatCircle(bool isGuid) {
                                 GameController.Instance.ZumaController.AddSorce(ballOld.NumIndex);
                                 GameController.Instance.ZumaController.UpdateTagetNum(ballOld.NumIndex);
                                 CreatBallAfterUseItem();
+                                // Input stays closed until this merge check ends the chain.
+                                IsCompand = true;
                                 StartCoroutine(CompandAfterUserItem(index, 0.1f));
 
                                 GameController.Instance.SetMgr.ShortShake();
@@ -614,8 +619,10 @@ void CreatCircle(bool isGuid) {
                                 tra.GetChild(i).GetComponent<Ball>().Index = i;
                                 tra.GetChild(i).GetComponent<Ball>().MoveNewPos(BallposList[tra.childCount][i], null);
                             }
+                            // Input stays closed until the delayed merge check below; Compand opens
+                            // it when the chain ends.
                             IsMove = false;
-                            IsCompand = false;
+                            IsCompand = true;
                             CreatBallAfterUseItem();
                             // If the removed ball was the last slot, the merge check falls back to
                             // the new last ball.
@@ -1127,8 +1134,9 @@ void CreatCircle(bool isGuid) {
                 tra.GetChild(i).GetComponent<Ball>().Index = i;
                 tra.GetChild(i).GetComponent<Ball>().MoveNewPos(BallposList[tra.childCount][i], null);
             }
+            // As after a bomb, input stays closed until the delayed merge check ends the chain.
             IsMove = false;
-            IsCompand = false;
+            IsCompand = true;
             CreatBallAfterUseItem();
             // If the removed ball was in the last slot, the follow-up merge check uses the new
             // last ball.
@@ -1344,6 +1352,7 @@ void CreatCircle(bool isGuid) {
                     Ball ball1 = obj.GetComponent<Ball>();
                     obj.transform.SetParent(tra);
                     obj.transform.localPosition = BallposList[_LastballIndexList.Count][_LastballIndexList.Count - nums + i];
+                    ball1.Index = _LastballIndexList.Count - nums + i;
                     ball1.NumIndex = _LastballIndexList[_LastballIndexList.Count - nums + i];
                     ball1.SetBallNum();
                     ball1.transform.localScale = Vector3.one;
@@ -1413,6 +1422,9 @@ void CreatCircle(bool isGuid) {
         {
            
             _ballIndexList.Clear();
+            // The last shot belongs to the old game, so the new ring has nothing to undo.
+            _LastballIndexList.Clear();
+            _LastMainBallIndex = 0;
             tra.RemoveAllChild();
             MainBall.gameObject.Setactive(false);
             Destroy(MainBall.gameObject);//移除基础球
