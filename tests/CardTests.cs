@@ -53,12 +53,16 @@ public class CardTests
         using var game = Card(tutorialDone: false);
         game.Until(() => NewGuidCardMgr.Instance != null);
         game.Do("wait 2", "drag 410 144 270 868", "wait 3", "drag 410 144 90 868", "wait 3", "drag 410 144 90 800", "wait 4",
-            "click AllPowerfulCardBtn", "wait 3", "drag 410 144 90 868", "wait 3", "click ScissorBtn", "wait 3", "tap 90 890", "wait 3");
+            "click AllPowerfulCardBtn", "wait 3", "drag 410 144 90 868", "wait 3", "click ScissorBtn", "wait 3", "tap 90 890", "wait 0.6");
+        Assert.Equal(new[] { 0, 1, 2 }, NewGuidCardMgr.Instance.CardTrs[0].GetComponentsInChildren<Card.Card>().Select(c => c.IntY));
+        game.Do("wait 2.4");
         Assert.Equal("不需要的牌，拖到回收站丢弃", GameFixture.Find<UICardGuidViewBind>().Des.text);
         game.Do("drag 410 144 620 150");
         game.Until(() => Mgr != null && Mgr.GetCurCard != null);
         Assert.True(Controller.IsCardNewGuid);
         Assert.Equal(new[] { 0 }, Column(0));
+        UICardGuidView.Close();
+        Assert.False(UIMgr.TryGetInstance<UICardGuidView>().IsActive());
     }
 
     [Fact]
@@ -81,6 +85,7 @@ public class CardTests
         using var game = Card("[[0,8,7,6],[0],[0],[0]]", "[1,6]");
         game.Do("drag 410 144 90 732");
         game.Until(() => GameFixture.Find<UICardCombView>() != null);
+        UICardCombView.Close();
         game.Until(() => GameFixture.Shown("UINewModelView(Clone)"));
         Assert.Equal(new[] { 0, 9 }, Column(0));
         Assert.Equal(128 * 1 + 256 * 2 + 512 * 3, (int)Controller.CardSorce);
@@ -127,6 +132,19 @@ public class CardTests
         game.Do("tap 90 980", "wait 2");
         Assert.Equal(new[] { 0, 4 }, Column(0));
         Assert.Equal(2, Controller.ItemCardMgr.GetItemTypeCount(ItemType.ScissorItem));
+        game.Do("click ScissorBtn", "tap 90 1048", "wait 2");
+        Player.SendApplicationFocus(false);
+        Assert.Equal("[[0],[0],[0],[0]]", ObscuredPrefs.GetString("CardDatekey"));
+    }
+
+    [Fact]
+    public void ACutWhoseMergesReach2048CelebratesItAndTheCardBelowMovesUp()
+    {
+        using var game = Card("[[0,10,9,5,9,3],[0],[0],[0]]", "[1,2]");
+        game.Do("click ScissorBtn", "tap 90 912");
+        game.Until(() => GameFixture.Shown("UIResultView(Clone)") && GameFixture.Find<UIResultViewBind>().gameObject.activeInHierarchy);
+        game.Do("click RewardBtn", "wait 1", "click ScissorBtn", "tap 90 1048", "wait 2");
+        Assert.Equal(new[] { 0 }, Column(0));
     }
 
     [Fact]
@@ -137,6 +155,8 @@ public class CardTests
         Assert.Equal(4, Mgr.GetCurCard.Index);
         Assert.Equal(1, Controller.ItemCardMgr.GetItemTypeCount(ItemType.RecycleCard));
         Assert.Equal(new[] { 0 }, Column(0));
+        UICardMainView.Close();
+        Assert.False(UICardMainView.Instance.IsActive());
     }
 
     [Fact]

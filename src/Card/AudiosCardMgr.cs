@@ -224,7 +224,7 @@ namespace Card
             var path = FindSoundName(name);
             if (audioSource.clip != null)
             {
-                if (path != "open" && path != "close")
+                if (name != SoundName.open && name != SoundName.close)
                 {
                     audioSource.Play();
                     SetSoundVoice(GameController.Instance.SetMgr.IsSound() ? 1 : 0);

@@ -264,7 +264,7 @@ namespace Card
                         Destroy(removedCard.gameObject);
                         cardItem[index].RemoveAt(newCard);
                     });
-                    for (int i = top; i < cards.Count; i++) {
+                    for (int i = top + 1; i < cards.Count; i++) {
                         cards[i].IntY--;
                         var vector3 = cards[i].RectTransform.anchoredPosition3D + new Vector3(0, 68, 0);
                         cards[i].Move(vector3,null);
@@ -287,7 +287,7 @@ namespace Card
                     // 11 is the highest number and triggers the top-card celebration instead of
                     // updating the target number.
                     if (sorce == 11) {
-                        CompoundNum2048Ani(cards[indexY].transform, sorce);
+                        CompoundNum2048Ani(cards[indexY - compoundCount].transform, sorce);
                     }
                     else {
                         GameController.Instance.CardController.UpdateTagetNum(sorce);
@@ -307,7 +307,7 @@ namespace Card
                 _isCompounding = false;
                 GameController.Instance.CardController.AddSorce((int) Utility.GetObjectBallNum(sorce)* compoundCount);
                 if (sorce == 11) {
-                    CompoundNum2048Ani(cards[indexY].transform, sorce);
+                    CompoundNum2048Ani(cards[indexY - compoundCount].transform, sorce);
                 }
                 else {
                     GameController.Instance.CardController.UpdateTagetNum(sorce);
@@ -966,6 +966,11 @@ namespace Card
                 
                 cardINum[indexX].RemoveAt(indexY);
                 cardItem[indexX].RemoveAt(indexY);
+                // After a cut's merges the 11 can have cards below it: they move up a row.
+                for (int i = indexY; i < cardItem[indexX].Count; i++) {
+                    cardItem[indexX][i].IntY--;
+                    cardItem[indexX][i].Move(cardItem[indexX][i].RectTransform.anchoredPosition3D + new Vector3(0, 68, 0), null);
+                }
 
                 Vector3 pos = numCard2048.transform.position;
                 

@@ -400,7 +400,7 @@ namespace Card
                         Destroy(card2.gameObject);
                         cardItem[index].RemoveAt(y);
                     });
-                    for (int j = x; j < cards.Count; j++)
+                    for (int j = x + 1; j < cards.Count; j++)
                     {
                         cards[j].IntY--;
                         Vector3 pos = cards[j].RectTransform.anchoredPosition3D + new Vector3(0, 68, 0);
@@ -422,10 +422,10 @@ namespace Card
                     // A card that reaches 11 leaves the stack.
                     if (sorce == 11)
                     {
-                        UIUtility.Setactive(cards[indexY].gameObject, false);
-                        cardINum[index].RemoveAt(indexY);
-                        Destroy(cards[indexY].gameObject);
-                        cardItem[index].RemoveAt(indexY);
+                        UIUtility.Setactive(cards[indexY - compoundCount].gameObject, false);
+                        cardINum[index].RemoveAt(indexY - compoundCount);
+                        Destroy(cards[indexY - compoundCount].gameObject);
+                        cardItem[index].RemoveAt(indexY - compoundCount);
                     }
                     // The merged card ends at indexY - compoundCount, so merging restarts one slot
                     // below it. For example, 3 - 2 + 1 = 2. If no card sits there, the step is
@@ -454,10 +454,10 @@ namespace Card
                 _isCompounding = false;
                 if (sorce == 11)
                 {
-                    UIUtility.Setactive(cards[indexY].gameObject, false);
-                    cardINum[index].RemoveAt(indexY);
-                    Destroy(cards[indexY].gameObject);
-                    cardItem[index].RemoveAt(indexY);
+                    UIUtility.Setactive(cards[indexY - compoundCount].gameObject, false);
+                    cardINum[index].RemoveAt(indexY - compoundCount);
+                    Destroy(cards[indexY - compoundCount].gameObject);
+                    cardItem[index].RemoveAt(indexY - compoundCount);
                 }
                 indexY = indexY - compoundCount + 1;
                 Debug.Log(" indexY;" + indexY);

@@ -30,7 +30,7 @@ namespace Card
 
         public static void Close()
         {
-            Close();
+            Close<UICardCombView>();
         }
 
         protected override void OnLoadFinish()

@@ -43,7 +43,7 @@ namespace Card
 
         public static void Close()
         {
-            Close();
+            Close<UICardGuidView>();
         }
 
         protected override void OnLoadFinish()

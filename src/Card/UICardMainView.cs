@@ -35,7 +35,7 @@ namespace Card
 
         public static void Close()
         {
-            Close();
+            Close<UICardMainView>();
         }
 
         protected override void OnLoadFinish()
