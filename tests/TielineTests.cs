@@ -100,6 +100,8 @@ public class TielineTests
 
         game.Until(() => UITielineMainView.Instance != null && UITielineMainView.Instance.IsActive() && TieLieMgr.Instance.transform.childCount == 26);
         Assert.True(ObscuredPrefs.GetBool("2048新手引导", false));
+        UITielieNewGuidView.Close();
+        Assert.False(UIMgr.TryGetInstance<UITielieNewGuidView>().IsActive());
     }
 
     [Fact]
@@ -140,6 +142,17 @@ public class TielineTests
 
         Assert.Equal(new[] { 1, 2, 1 }, new[] { At(0, 0), At(1, 0), At(1, 1) });
         Assert.Equal(0L, Score);
+        UITielineMainView.Close();
+        Assert.False(UITielineMainView.Instance.IsActive());
+    }
+
+    [Fact]
+    public void AnEmptyCellOfTheSaveComesBackAsATwoThatCanBeLinked()
+    {
+        // The 0 is shown as a 2 beside another 2, so the board is not dead.
+        using var game = Start(Rows("10121", "21212", "12121", "21212", "12121"));
+        Assert.Equal(1, At(1, 0));
+        Assert.False(TieLieMgr.Instance.CheckIsFail());
     }
 
     [Fact]
@@ -193,6 +206,9 @@ public class TielineTests
         var items = GameController.Instance.TieLieController.ItemTielineMgr;
         Assert.Equal(new[] { 4, 4 }, new[] { items.GetHammerCount(), items.GetExchangeItemCount() });
         Assert.False(items.IsUsingItem());
+        game.Do("click TopInfo/StopBtn", "wait 1");
+        UITielieStopView.Close();
+        Assert.False(UIMgr.TryGetInstance<UITielieStopView>().IsActive());
     }
 
     [Fact]

@@ -255,7 +255,7 @@ namespace Tieline
             // reset for every effect source, not just this one.
             if(audioSource.clip != null)
             {
-                if(path != "open" || path != "close")
+                if(name.ToString() != "open" && name.ToString() != "close")
                 {
                     audioSource.Play();
                     SetSoundVoice(GameController.Instance.SetMgr.IsSound() ? 1 : 0);

@@ -200,6 +200,11 @@ namespace Tieline
                         _numArryTienum[j][i].UpdatePos(x, newy, null);
                         _numArryTienum[x][newy] = _numArryTienum[j][i];
                         _numArryindex[x][newy] = _numArryindex[j][i];
+                        if (newy != i)
+                        {
+                            _numArryTienum[j][i] = null;
+                            _numArryindex[j][i] = 0;
+                        }
                     }
 
                 }

@@ -157,6 +157,7 @@ namespace Tieline
                            //每一个都显示动画
 
                            int index = NumIndexArray[i][j] == 0 ? 1 : NumIndexArray[i][j];
+                           NumIndexArray[i][j] = index;
 
                            ball.transform.GetComponentInChildren<Text>().text = Utility.GetObjectBallNum(index).ToString();
 
@@ -811,6 +812,8 @@ namespace Tieline
                             startY = j;
                         }
                     }
+                    // Each tile drops by the empty cells below it, counted on the way up.
+                    var dropY = 0;
                     for (int j = startY; j >= 0; j--)
                     {
 
@@ -819,7 +822,7 @@ namespace Tieline
                             //不给断
                             //x和y都要变化
                             var curX = NumItemArray[i][j].InitX;
-                            var curY = NumItemArray[i][j].InitY + tieNumOffest;
+                            var curY = NumItemArray[i][j].InitY + dropY;
                             // Clamped so that a shift cannot go past the bottom row.
                             if (curY >= 5)
                             {
@@ -830,6 +833,10 @@ namespace Tieline
 
                             NumItemArray[curX][curY] = NumItemArray[i][j];
                             NumIndexArray[curX][curY] = NumIndexArray[i][j];
+                        }
+                        else
+                        {
+                            dropY++;
                         }
 
                     }

@@ -34,7 +34,7 @@ namespace Tieline
 
         public static void Close()
         {
-            Close();
+            Close<UITielieNewGuidView>();
         }
 
         protected override void OnLoadFinish()

@@ -18,7 +18,7 @@ namespace Tieline
 
         public static void Close()
         {
-            Close();
+            Close<UITielieStopView>();
         }
 
         protected override void OnLoadFinish()

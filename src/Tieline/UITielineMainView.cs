@@ -28,7 +28,7 @@ namespace Tieline
 
         public static void Close()
         {
-            Close();
+            Close<UITielineMainView>();
         }
 
         private UITielineMainViewBind _bind;
