@@ -120,6 +120,9 @@ public class HexagonController
         _level = ObscuredPrefs.GetInt(LeveHexagonKey, 1);
         _level = _level.GetDecrypted() < 0 ? 1 : _level.GetDecrypted();
 
+        // CompletedNewGuid writes this same key, so the flag survives to the next launch.
+        _isHexagoNewGuid = ObscuredPrefs.GetBool("六边形新手引导", false);
+
         ItemHexagonMgr = new ItemHexagonMgr();
         ItemHexagonMgr.Init();
 

@@ -199,10 +199,10 @@ namespace hexagon
         //通用方法
         public void LoadAndPaySound(SoundName name, AudioSource audioSource)
         {
-            // A source that already has any clip replays it. The requested name is loaded only
-            // when clip is null.
+            // A source that already holds the requested clip replays it. Any other sound is
+            // loaded into it.
             var res = FindSoundName(name);
-            if (audioSource.clip != null && (res != "open" || res != "close"))
+            if (audioSource.clip != null && audioSource.clip.name == name.ToString().ToLower())
             {
                 audioSource.Play();
                 // This sets all five effect sources, not just the one passed in.

@@ -189,8 +189,8 @@ namespace hexagon
             Debug.Log(transform.position);
             Debug.Log(cenpos);
             arrow.transform.LookAt(pos);
-            Vector2 cenp = Camera.main.ViewportToScreenPoint(arrow.transform.position);
-            Vector2 pointP = Camera.main.ViewportToScreenPoint(pos);
+            Vector2 cenp = Camera.main.WorldToScreenPoint(arrow.transform.position);
+            Vector2 pointP = Camera.main.WorldToScreenPoint(pos);
             float w = pointP.y - cenp.y;
             float h = pointP.x - cenp.x;
             float angle = 0;

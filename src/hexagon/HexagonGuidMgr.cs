@@ -29,6 +29,7 @@ namespace hexagon
                 // The flag is stored as the string "true". Any other stored value reads as false.
                 IsCompletedGuid = PlayerPrefs.GetString(StrIsCompletedGuid)=="true"?true:false;
             }
+            ReadGuideData();
         }
 
         public int GetStep()

@@ -111,7 +111,7 @@ namespace hexagon
             // for a finished guide.
             if (GameController.Instance.HexagonController.HexagonGuidMgr.IsCompletedGuid == false)
             {
-                GameController.Instance.HexagonController.HexagonGuidMgr.StartGuide(1);
+                GameController.Instance.HexagonController.HexagonGuidMgr.StartGuide(GameController.Instance.HexagonController.HexagonGuidMgr.GetStep());
             }
             else
             {

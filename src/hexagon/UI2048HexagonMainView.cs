@@ -34,7 +34,7 @@ namespace hexagon
         
         public static void Close()
         {
-            Close();
+            Close<UI2048HexagonMainView>();
         }
 
         protected override void OnLoadFinish()

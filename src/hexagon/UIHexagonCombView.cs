@@ -23,7 +23,7 @@ namespace hexagon
 
         public static void Close()
         {
-            Close();
+            Close<UIHexagonCombView>();
         }
 
         protected override void OnLoadFinish()

@@ -28,7 +28,7 @@ namespace hexagon
         
         public static void Close()
         {
-            Close();
+            Close<UIHexagonGuidView>();
         }
 
         protected override void OnLoadFinish()
