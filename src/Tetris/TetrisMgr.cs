@@ -911,7 +911,6 @@ namespace Tetris
         {
             yield return new WaitForSeconds(0.03f);
             Drop();
-            StartCoroutine(StartlistCompand());
         }
 
 
@@ -1086,10 +1085,9 @@ namespace Tetris
             else
             {
                 AudiosTetrisMgr.Instance().PlaySound(SoundName.ponput);
-                // Merges the first queued tile and settles again; the remaining queued tiles are
-                // cleared by the next Drop.
+                // Merges the first queued tile; the merge settles the board again, and that Drop
+                // clears the remaining queued tiles.
                 StartCoroutine(StartCompand(tetrisCublist[0]));
-                Drop();
             }
         }
 

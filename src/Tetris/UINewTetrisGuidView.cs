@@ -26,7 +26,7 @@ namespace Tetris
 
         public static void Close()
         {
-            UINewTetrisGuidView.Close();
+            Close<UINewTetrisGuidView>();
         }
 
         protected override void OnLoadFinish()
@@ -40,6 +40,8 @@ namespace Tetris
         public override void OnClose()
         {
             base.OnClose();
+            // Ends the looping finger pulse; Init starts it again on the next show.
+            _fingerSeq.Kill(false);
         }
 
         float _curTime;
@@ -107,6 +109,7 @@ namespace Tetris
             StartCoroutine(ShowAni());
         }
 
+        private Sequence _fingerSeq;
         void FingerAni()
         {
             // The shrink tween starts at 0.3 s while the 0.5 s grow is still running, so the two
@@ -114,9 +117,10 @@ namespace Tetris
             var seq = DOTween.Sequence();
             seq.Append(_bind.Finger.transform.DOScale(Vector3.one * 1.2f, 0.5f));
             seq.Insert(0.3f, _bind.Finger.transform.DOScale(Vector3.one, 0.5f));
-            // Restarting from onComplete loops the pulse indefinitely, building a new sequence
-            // each cycle.
+            // Restarting from onComplete loops the pulse until OnClose kills it, building a new
+            // sequence each cycle.
             seq.onComplete = FingerAni;
+            _fingerSeq = seq;
         }
         public IEnumerator ShowAni()
         {

@@ -22,7 +22,7 @@ namespace Tetris
 
         public static void Close()
         {
-            UITetrisView.Close();
+            Close<UITetrisView>();
         }
 
     protected override void OnLoadFinish()
@@ -383,8 +383,7 @@ namespace Tetris
             TetrisMgr.Instance.UseHammerItem();
             ShowItemMask();
             UIUseItemView.Show(ItemType.HammerItem, () => {
-                // Closing clears the current item and ends item mode; the purchase path below only
-                // hides the mask.
+                // Closing clears the current item and ends item mode, as on the purchase path below.
                 CloseItemMask();
                 TetrisMgr.Instance.UseHammerItem(false);
                 GameController.Instance.TetrisController.ItemTetrisMgr.SetCurItem(null);
@@ -425,7 +424,12 @@ namespace Tetris
             GameController.Instance.TetrisController.ItemTetrisMgr.StartUseItem();
             TetrisMgr.Instance.UseHammerItem();
             ShowItemMask();
-            UIUseItemView.Show(ItemType.HammerItem, () => { CloseItemMask(); TetrisMgr.Instance.UseHammerItem(false); },GameType.tetris);
+            UIUseItemView.Show(ItemType.HammerItem, () => {
+                CloseItemMask();
+                TetrisMgr.Instance.UseHammerItem(false);
+                GameController.Instance.TetrisController.ItemTetrisMgr.SetCurItem(null);
+                GameController.Instance.TetrisController.ItemTetrisMgr.CloseUseItem();
+            },GameType.tetris);
         }
     }
     /// <summary>
