@@ -69,12 +69,20 @@ public class Num2048Tests
         var des = View<UI2048NewGuidView>().GetComponent<UI2048NewGuidViewBind>().Des;
         Swipe(game, "right");
         Assert.Equal("向左滑动，相同的数字会合并", des.text);
+        Num2048GuidMgr._instance.StopOperate();
+        Swipe(game, "left");
+        game.Do("wait 1");
+        Assert.Equal("向左滑动，相同的数字会合并", des.text);
+        Num2048GuidMgr._instance.RecoverOpreate();
         Swipe(game, "left");
         game.Until(() => des.text == "向左或向右滑动，合并相同的数字");
         Swipe(game, "right");
         game.Until(() => !Open<UI2048NewGuidView>());
         Assert.True(ObscuredPrefs.GetBool("IsNewguidKey", false));
         Assert.Equal(2, Mgr.NumCount());
+        UI2048NewGuidView.Close();
+        UI2048MainView.Close();
+        Assert.False(Open<UI2048MainView>());
     }
 
     private static T View<T>() where T : UIInstance => (T)UIMgr.TryGetInstance<T>();
@@ -88,6 +96,12 @@ public class Num2048Tests
         Assert.Equal(2, Mgr.NumCount());
         Assert.Equal(4, Game.Num2048Controller.GetCurSorce().GetDecrypted());
         Assert.Equal("4", View<UI2048MainView>().GetComponent<UI2048MainViewBind>().HighestSorce.text);
+        var source = new GameObject().AddComponent<AudioSource>();
+        AudiosNum2048Mgr.Instance().LoadAndPaySound(SoundName.move, source);
+        game.Do("wait 0.1");
+        AudiosNum2048Mgr.Instance().LoadAndPaySound(SoundName.compound_grid, source);
+        game.Do("wait 0.1");
+        Assert.Equal("compound_grid", source.clip.name);
     }
 
     [Fact]
@@ -176,6 +190,10 @@ public class Num2048Tests
         Assert.Equal(2f, Game.Num2048Controller.Speed.GetDecrypted());
         Swipe(game, "left");
         Assert.Equal(1, Board()[0][0]);
+        game.Do("click StopBtn");
+        game.Until(Open<UI2048StopView>);
+        UI2048StopView.Close();
+        Assert.False(Open<UI2048StopView>());
     }
 
     [Fact]

@@ -160,7 +160,8 @@ namespace Num2048
             string path = FindSoundName(name);
             if (audioSource.clip != null)
             {
-                if (path != "open" || path != "close")
+                // Only the requested sound's own clip is replayed; any other sound is loaded.
+                if (audioSource.clip.name == name.ToString().ToLower())
                 {
                     audioSource.Play();
                     SetSoundVoice(GameController.Instance.SetMgr.IsSound() ? 1 : 0);

@@ -314,14 +314,18 @@ namespace Num2048
         private float _curtiem;
 
         /// <summary>
-        /// Input is read only in the Playing state. The Space key logs the grid in any state.
+        /// Input is read only in the Playing state while operation is on (StopOperate turns it
+        /// off). The Space key logs the grid in any state.
         /// </summary>
         void Update()
         {
             switch (gameState)
             {
                 case GameState.Playing:
-                    CheckAndMoveNum();
+                    if (_isOpreate)
+                    {
+                        CheckAndMoveNum();
+                    }
                     break;
                 case GameState.End:
                     Debug.Log("游戏失败");

@@ -43,11 +43,11 @@ namespace Num2048
         }
 
         /// <summary>
-        /// This calls itself with no exit, so calling it recurses until the stack overflows.
+        /// Closes this view through UIMgr.
         /// </summary>
         public static void Close()
         {
-            Close();
+            Close<UI2048MainView>();
         }
         protected override void OnLoadFinish()
         {

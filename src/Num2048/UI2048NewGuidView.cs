@@ -29,7 +29,7 @@ namespace Num2048
 
         public static void Close()
         {
-            Close();
+            Close<UI2048NewGuidView>();
         }
         protected override void OnLoadFinish()
         {

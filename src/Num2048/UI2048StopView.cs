@@ -19,7 +19,7 @@ namespace Num2048
 
         public static void Close()
         {
-            Close();
+            Close<UI2048StopView>();
         }
         protected override void OnLoadFinish()
         {
