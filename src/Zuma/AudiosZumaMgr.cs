@@ -271,7 +271,7 @@ namespace Zuma
             
             if (audioSource.clip != null)
             {
-                if (path != "open" && path != "close")
+                if (name.ToString() != "open" && name.ToString() != "close")
                 {
                     audioSource.Play();
                     SetSoundVoice(GameController.Instance.SetMgr.IsSound() ? 1 : 0);
