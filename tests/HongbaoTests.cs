@@ -57,6 +57,8 @@ public class HongbaoTests
         Assert.Equal(3000, Collect(game));
         game.Until(Open<UIteaching>);
         game.Until(() => { game.Do("tap 360 640"); return Open<UIGetMoneyDiolog>(); });
+        // The second tap submits the amount that the dialog's data picks, so it waits for that data, as a player would.
+        game.Until(() => GameFixture.Find<UIGetMoneyDiologBind>().nowHBJmoneyText.text.EndsWith("元"));
         game.Until(() => { game.Do("tap 360 640"); return UIMgr.TryGetInstance<UIteaching>() == null; });
         game.Until(() => UITipDiolog._ins != null && UITipDiolog._ins.IsActive());
         Assert.Contains("提现申请成功", Host.Screen());

@@ -23,11 +23,14 @@ public class StartTests
     [Fact]
     public void LoginThatCannotReachTheServerOffersARetryThatLogsInOnceTheServerIsBack()
     {
+        StatesGame.privacy = null;
         using var game = new GameFixture();
         game.Until(() => GameFixture.Shown("UIYsxyView(Clone)"));
         game.Do("click okBtn");
         game.Until(() => GameFixture.Shown("UILoadingView(Clone)"));
         GameFixture.Find<Toggle>().isOn = true;
+        // Only the login is to fail: the privacy texts the dialog asked for have arrived.
+        game.Until(() => StatesGame.privacy != null);
         int port = game.Server.Port;
         game.Server.Dispose();
 
