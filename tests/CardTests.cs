@@ -23,8 +23,8 @@ public class CardTests
         if (best > 0) Utility.PlayerPrefsSetBigInt("CardHistorySorceKey", best);
         Scene.Build();
         game.ToHome();
-        // Zuma's red-envelope guide, when the home answer opens it, would stay over the next game: closed first.
-        game.Do("wait 3");
+        // Zuma's red-envelope guide, which the home answer opens for a new player, would stay over the next game: closed once up.
+        game.Until(() => UIMgr.TryGetInstance<Zuma.UIZumaGuidView>() is UIInstance guide && guide != null && guide.IsActive());
         UIMgr.Close<Zuma.UIZumaGuidView>();
         var types = GameController.Instance.GameTypeMgr;
         types.AddGame(GameType.card);

@@ -120,8 +120,8 @@ public class HongbaoTests
         for (int i = 0; i < 7; i++) game.Do("click btn4");
         Assert.Equal(1f, Header.btn4Exp.fillAmount);
         game.Do("click btn4");
-        game.Until(() => Balance == 1250 && Header.hongbaos.activeSelf);
-        game.Until(() => !Header.hongbaos.activeSelf);
+        game.Until(() => Header.hongbaos.activeSelf);
+        game.Until(() => Balance == 1250 && !Header.hongbaos.activeSelf);
     }
 
     [Fact]
